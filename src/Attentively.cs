@@ -1,0 +1,33 @@
+using UnityEngine;
+using System;
+
+public class Attentively : HeroAbility 
+{
+	public Attentively ()
+	{
+		
+	}
+
+	/// <summary>
+	/// targets[0] must carry a Gem. Params[0] is the attack bonus and Params[1] its duration in
+	/// seconds.
+	/// </summary>
+	public override void execute (params object[] targets)
+	{
+		GameObject target = (GameObject)targets [0];
+
+		Gem gem = target.GetComponent<Gem> ();
+
+		float value1 = Convert.ToSingle (Params [0]);
+		float value2 = Convert.ToSingle (Params [1]);
+
+		IncreaseAttackForceBuff buff = new IncreaseAttackForceBuff ();
+		buff.EndTime = Time.time + value2;
+		buff.value = value1;
+		buff.ExecuteCategory = ExecuteCategory.单次;
+		buff.Ability = this;
+
+		gem.addBuff (buff);
+	}
+	
+}

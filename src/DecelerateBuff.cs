@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// 减速效果，效果为降低移动速度，减少后的移动速度不小于基础值的20%，以次数计算
+/// </summary>
+public class DecelerateBuff : Buff
+{
+    /// <summary>
+    /// 降低比例
+    /// </summary>
+    public float value;
+
+    private float maxMoveSpeed=0.8f;
+
+    public DecelerateBuff()
+    { 
+    }
+
+    /// <summary>
+    /// The slow is value times MoveSpeedBase, truncated. Speed is clamped to at least 20% of base:
+    /// with base 10, speed cannot go below 2.
+    /// </summary>
+    public override void execute(Unit unit)
+    {
+        //增加减速比例
+        unit.MoveSpeed -= (int)(value * unit.MoveSpeedBase);
+        if (unit.MoveSpeed < (1 - maxMoveSpeed) * unit.MoveSpeedBase)//不能让速度比基础速度的百分之二十低
+        {
+            unit.MoveSpeed = (int)((1 - maxMoveSpeed) * unit.MoveSpeedBase);
+        }
+    }
+
+    public override void removeFrom(Unit unit)
+    {
+        // Adds back the full slow, then caps the speed at base. A clamped slow could otherwise
+        // push speed above base.
+        unit.MoveSpeed += (int)(value * unit.MoveSpeedBase);
+        if (unit.MoveSpeed > unit.MoveSpeedBase)
+        {
+            unit.MoveSpeed = unit.MoveSpeedBase;
+        }
+        Monster monster = unit as Monster;
+        if (monster)
+        {
+            monster.removeBuffEffect();
+            monster.resetAnimationSpeed();
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using System;
+
+public class Inspiration : HeroAbility 
+{
+	public Inspiration()
+	{
+		
+	}
+	
+	/// <summary>
+	/// Raises attack force by Params[0] for Params[1] seconds on every gem within ReleaseRange of
+	/// the point. Each gem gets its own buff instance.
+	/// </summary>
+	public override void execute (params object[] targets)
+	{
+		Vector3 target = (Vector3)targets [0];
+		
+		float value1 = Convert.ToSingle (Params [0]);
+		float value2 = Convert.ToSingle (Params [1]);
+		
+		LevelWorldController lwc = Camera.main.GetComponent<LevelWorldController> ();
+		
+		foreach(GameObject g in lwc.gems){
+			
+			if (Vector2.Distance (new Vector2 (g.transform.position.x, g.transform.position.y), new Vector2 (target.x, target.y))
+			    <= this.ReleaseRange) {
+
+				IncreaseAttackForceBuff buff = new IncreaseAttackForceBuff();
+				buff.EndTime = Time.time + value2;
+				buff.value = value1;
+				buff.ExecuteCategory = ExecuteCategory.单次;
+				buff.Ability = this;
+
+				Gem gem = g.GetComponent<Gem>();
+				gem.addBuff(buff);
+				
+			}
+			
+		}
+	}
+	
+}

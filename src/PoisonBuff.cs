@@ -1,0 +1,61 @@
+using UnityEngine;
+
+/// <summary>
+/// 中毒效果，效果为扣血并降低移动速度，减少后的移动速度不小于基础值的20%
+/// </summary>
+public class PoisonBuff:Buff
+{
+    /// <summary>
+    /// 间隔时间扣血的值
+    /// </summary>
+    public int hurt;
+    /// <summary>
+    /// 降低速度比例
+    /// </summary>
+    public float reduceSpeedRate;
+
+    private float maxMoveSpeed = 0.8f;
+
+    public PoisonBuff()
+    { 
+    }
+
+    /// <summary>
+    /// 执行可能对宿主进行的操作
+    /// </summary>
+    /// <param name="unit"></param>
+    public override void execute(Unit unit)
+    {
+        //增加中毒扣血效果
+        unit.magicAttack(hurt,unit);
+
+        //增加减速比例
+        unit.MoveSpeed -= (int)(unit.MoveSpeedBase * reduceSpeedRate);
+        // With base 10 and a rate of 0.9, speed would drop to 1; the clamp holds it at 2.
+        if (unit.MoveSpeed < (1 - maxMoveSpeed) * unit.MoveSpeedBase)//不能让速度比基础速度的百分之二十低
+        {
+            unit.MoveSpeed = (int)((1 - maxMoveSpeed) * unit.MoveSpeedBase);
+        }
+    }
+
+    public override void executeInterval(Unit unit)
+    {
+        unit.magicAttack(hurt,unit);
+    }
+
+    public override void removeFrom(Unit unit)
+    {
+        // Caps at base, because the amount added back can exceed the amount actually removed after
+        // clamping.
+        unit.MoveSpeed += (int)(unit.MoveSpeedBase * reduceSpeedRate);
+        if (unit.MoveSpeed > unit.MoveSpeedBase)
+        {
+            unit.MoveSpeed = unit.MoveSpeedBase;
+        }
+        Monster monster = unit as Monster;
+        if (monster)
+        {
+            monster.removeBuffEffect();
+        }
+    }
+}
