@@ -24,7 +24,7 @@ public class Ability
         return;
     }
 
-    public virtual void execute(object[] targets)
+    public virtual void execute(params object[] targets)
     {
         return;
     }

@@ -195,8 +195,8 @@ public class LevelUIController : MonoBehaviourBase
 				this.startPanel.SetActive(false);
 				lwc.gameState = GameState.提示放置;
 			}
-			
-		
+
+			showMonsterInfo(lwc.currentSelectMonster);
 		}
 		
 		private void showMonsterInfo(GameObject monster){

@@ -123,7 +123,8 @@ public class Monster : Unit
 
 	/// <summary>
 	/// Desktop players check the mouse pointer and other platforms the first touch. Clicks over UI
-	/// are ignored.
+	/// are ignored. While a skill aimed at an enemy target is being released, it is cast on this
+	/// monster; otherwise the monster gets focus fire.
 	/// </summary>
 	void OnMouseUp() {
 		bool res = false;
@@ -138,7 +139,20 @@ public class Monster : Unit
 		}
 		if (res)
 		{
-			focusFire(this.gameObject);
+			if (lwc.isReleaseSkill)
+			{
+				HeroAbility ability = lwc.selectBattleSkillPanel.ability;
+				if (ability.AbilityCategory.TriggerTarget == TriggerTarget.目标 && ability.AbilityCategory.TargetCategory == TargetCategory.敌军)
+				{
+					ability.execute(new object[] { this.gameObject });
+					ability.ReleaseTime = Time.time;
+					lwc.skillReset();
+				}
+			}
+			else
+			{
+				focusFire(this.gameObject);
+			}
 		}
 	}
 

@@ -1,0 +1,131 @@
+// Builder of the battle scene (Level): the camera with the world controller, the UI overlay with
+// its panels, and the prefabs the world instantiates.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static void Level()
+    {
+        Kit.Make<AudioSource>("Sound", null, "Sound");
+        Kit.Make<AudioSource>("Music", null, "Music");
+        var camera = Kit.Camera();
+        camera.AddComponent<CameraManager>();
+        var lwc = camera.AddComponent<LevelWorldController>();
+        lwc.UI = LevelUI();
+        lwc.bg = Kit.Make<SpriteRenderer>("bg").gameObject;
+        lwc.shadow = Kit.Make("shadow");
+        lwc.attackRangePerfabs = Kit.Make<SpriteRenderer>("attackRange", null, null, false).gameObject;
+        lwc.lazerPerfabs = LinePrefab("lazer");
+        lwc.positionLinePerfabs = LinePrefab("positionLine");
+        lwc.floorPerfabs = Sprite("floor");
+        var floor = lwc.floorPerfabs.AddComponent<Floor>();
+        floor.operationUI = Kit.Make("OperationUI", lwc.floorPerfabs.transform, null, false).transform;
+        floor.dropButton = Kit.ButtonWithText("dropButton", floor.operationUI).gameObject;
+        lwc.stonePerfabs = Clearable<Stone>("stone");
+        lwc.treePerfabs = Clearable<Tree>("tree");
+        lwc.startPointPerfabs = Sprite("start");
+        lwc.endPointPerfabs = Sprite("end");
+        lwc.middlePointPerfabs = Sprite("middle");
+        Kit.Make<SpriteRenderer>("NumberSprite", lwc.middlePointPerfabs.transform);
+        lwc.gemPerfabs = GemPrefab();
+        lwc.shockWavePerfabs = Engine.CreatePrefab("shockWave");
+        lwc.shockWavePerfabs.AddComponent<Collider2D>();
+        lwc.shockWavePerfabs.AddComponent<ShockWaveBody>();
+        for (int i = 1; i <= 2; i++)
+        {
+            Engine.RegisterPrefab("Prefabs/Monster", MonsterPrefab("monster-" + i));
+            Engine.RegisterPrefab("Prefabs/FlyMonster", MonsterPrefab("flymonster-" + i));
+        }
+    }
+
+    static GameObject LevelUI()
+    {
+        var ui = Kit.Make("UI");
+        var luc = ui.AddComponent<LevelUIController>();
+        var t = ui.transform;
+        luc.lifeBar = Kit.Make<Image>("lifeBar", t).gameObject;
+        luc.btnPause = Kit.Make<Image>("btnPause", t).gameObject;
+        luc.btnSpeed = Kit.Make<Image>("btnSpeed", t).gameObject;
+        luc.btnRecipe = Kit.ButtonWithText("btnRecipe", t).gameObject;
+        var tips = Engine.CreatePrefab("tips");
+        tips.tag = "Tips";
+        luc.tips = tips.AddComponent<Text>();
+        luc.battleSkillPerfab = Engine.CreatePrefab("battleSkill");
+        luc.battleSkillPerfab.AddComponent<Button>();
+        Kit.Fill(luc.battleSkillPerfab.AddComponent<BattleSkillPanel>());
+        luc.battleSkillItemInfoPerfab = Engine.CreatePrefab("battleSkillItemInfo");
+        Kit.Fill(luc.battleSkillItemInfoPerfab.AddComponent<BattleSkillItemInfoPanel>());
+        luc.fuhuoPanel = Kit.Panel<FuhuoPanel>("fuhuoPanel", t).gameObject;
+        luc.successPanel = Kit.Panel<SuccessPanel>("successPanel", t).gameObject;
+        luc.failurePanel = Kit.Panel<FailurePanel>("failurePanel", t).gameObject;
+        luc.recipesModel = Kit.Panel<RecipeModelPanel>("recipesModel", t).gameObject;
+        luc.gemInfoPanel = Kit.Panel<GemInfoPanel>("gemInfoPanel", t).gameObject;
+        luc.guidePanel = Kit.Panel<GuidePanel>("guidePanel", t).gameObject;
+        luc.optionPanel = Kit.Panel<UIPanelBase>("optionPanel", t).gameObject;
+        luc.gemBuyPanel = Kit.Panel<UIPanelBase>("gemBuyPanel", t).gameObject;
+        luc.confirmPanel = Kit.Panel<UIPanelBase>("confirmPanel", t).gameObject;
+        Kit.Fill(luc);
+        luc.cloudPanel.SetActive(false);
+        luc.skillInfoPanel.SetActive(false);
+        luc.txtHurtScore.gameObject.SetActive(false);
+        return ui;
+    }
+
+    static GameObject LinePrefab(string name)
+    {
+        var prefab = Engine.CreatePrefab(name);
+        prefab.AddComponent<LineRenderer>();
+        return prefab;
+    }
+
+    /// <summary>
+    /// A stone or tree: a sprite with its own menu whose button clears it.
+    /// </summary>
+    static GameObject Clearable<T>(string name) where T : MonoBehaviour
+    {
+        var prefab = Sprite(name);
+        prefab.AddComponent<Animator>();
+        var operationUI = Kit.Make("OperationUI", prefab.transform, null, false).transform;
+        Kit.ButtonWithText("clearButton", operationUI);
+        typeof(T).GetField("operationUI").SetValue(prefab.AddComponent<T>(), operationUI);
+        return prefab;
+    }
+
+    static GameObject GemPrefab()
+    {
+        var prefab = Sprite("gem");
+        prefab.AddComponent<Animator>();
+        var gem = prefab.AddComponent<Gem>();
+        gem.audioSource = prefab.AddComponent<AudioSource>();
+        gem.bulletShootClip = Kit.Clip("sound-shoot");
+        gem.operationUI = Kit.Make("OperationUI", prefab.transform, null, false).transform;
+        foreach (var name in new[] { "combineButton", "keepButton", "downLevelButton", "levelUpTwoButton", "levelUpButton", "infoButton" })
+        {
+            typeof(Gem).GetField(name).SetValue(gem, Kit.ButtonWithText(name, gem.operationUI).transform);
+        }
+        gem.particle = Kit.Make("particle", prefab.transform, null, false);
+        gem.CritTextPrefabs = Engine.CreatePrefab("critText");
+        gem.CritTextPrefabs.AddComponent<TextMesh>();
+        gem.bulletPrefab = Sprite("bullet");
+        gem.bulletPrefab.AddComponent<TrailRenderer>();
+        gem.bulletPrefab.AddComponent<Bullet>();
+        return prefab;
+    }
+
+    static GameObject MonsterPrefab(string name)
+    {
+        var prefab = Engine.CreatePrefab(name);
+        prefab.tag = "Monster";
+        prefab.AddComponent<Collider2D>();
+        var monster = prefab.AddComponent<Monster>();
+        monster.sprite = Kit.Make<SpriteRenderer>("sprite", prefab.transform).gameObject;
+        monster.sprite.AddComponent<Animator>();
+        monster.lifeBar = Kit.Make<LifeBar>("lifeBar", prefab.transform).gameObject;
+        monster.lifeBar.AddComponent<Image>();
+        Kit.Make("lifeBarBg", prefab.transform);
+        Kit.Make("MonsterSel", prefab.transform, null, false);
+        return prefab;
+    }
+}

@@ -1,0 +1,62 @@
+// Builder of the castle menu scene (Main).
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static void MainMenu()
+    {
+        Kit.Camera();
+        var ui = Kit.Make("UI");
+        ui.AddComponent<Image>();
+        var main = ui.AddComponent<MainUIController>();
+        main.clips = new List<AudioClip> { Kit.Clip("world-1"), Kit.Clip("world-2") };
+        main.makerClip = Kit.Clip("maker");
+        main.soundSprite = AudioPrefab("Sound");
+        main.musicSprite = AudioPrefab("Music");
+        main.scenePanelPerfab = ScenePanelPrefab();
+        main.filledImage = Kit.Make<Image>("filledImage", ui.transform).gameObject;
+        foreach (var name in new[] { "explanationButton", "gemButton", "recipeButton", "rankButton", "scoreButton" })
+        {
+            typeof(MainUIController).GetField(name).SetValue(main, Kit.ButtonWithText(name, ui.transform).gameObject);
+        }
+        main.scoreButton.SetActive(false);
+        main.rankPanel = Kit.Panel<RankPanel>("rankPanel", ui.transform).gameObject;
+        main.makerPanel = Kit.Panel<MakerPanel>("makerPanel", ui.transform).gameObject;
+        main.userPanel = Kit.Panel<UserPanel>("userPanel", ui.transform).gameObject;
+        foreach (var name in new[] { "setNamePanel", "explainPanel", "gemPanel", "recipePanel", "setPanel", "scorePanel", "gemBuyPanel", "goldBuyPanel" })
+        {
+            typeof(MainUIController).GetField(name).SetValue(main, Kit.Panel<UIPanelBase>(name, ui.transform).gameObject);
+        }
+        main.headImage = Kit.Make<Image>("headImage", ui.transform);
+        Kit.Fill(main);
+        main.preButton.AddComponent<Button>();
+        main.nextButton.AddComponent<Button>();
+        main.preButton.SetActive(false);
+        main.cloudPanel.SetActive(false);
+        main.startPanel.SetActive(false);
+    }
+
+    static GameObject AudioPrefab(string tag)
+    {
+        var prefab = Engine.CreatePrefab(tag);
+        prefab.tag = tag;
+        prefab.AddComponent<AudioSource>();
+        return prefab;
+    }
+
+    static GameObject ScenePanelPrefab()
+    {
+        var prefab = Engine.CreatePrefab("ScenePanel");
+        var panel = prefab.AddComponent<ScenePanel>();
+        foreach (var name in new[] { "floor", "tree", "stone", "cloudBig", "cloudSmall" })
+        {
+            typeof(ScenePanel).GetField(name).SetValue(panel, Kit.Make<Image>(name, prefab.transform).gameObject);
+        }
+        panel.btnStart = Kit.ButtonWithText("btnStart", prefab.transform).gameObject;
+        Kit.Fill(panel);
+        panel.subPanel.SetActive(false);
+        return prefab;
+    }
+}

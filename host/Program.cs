@@ -1,0 +1,125 @@
+// The start: does Unity's part for the game's scripts. It registers the scene builders, loads the
+// first scene and then reads typed commands that run frames and pass on input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    static List<GameObject> listed = new List<GameObject>();
+
+    const string Help = "commands: run N (frames) | sec S | ls | click N|name | call N|name Component.method [args] | tap X Y | key KeyCode | platform Name | help | quit";
+
+    public static void Main(string[] args)
+    {
+        Scenes.Register();
+        string scene = args.Length > 0 ? args[0] : "Loading";
+        Engine.LoadScene(scene);
+        Engine.Step();
+        Console.WriteLine("Scene " + Engine.SceneName + ". " + Help);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            if (words[0] == "quit") break;
+            try
+            {
+                Console.WriteLine(Execute(words));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+            }
+        }
+    }
+
+    public static string Execute(string[] words)
+    {
+        switch (words[0])
+        {
+            case "run":
+                for (int i = 0; i < int.Parse(words[1]); i++) Engine.Step();
+                break;
+            case "sec":
+                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "ls":
+                return List();
+            case "click":
+                Engine.Click(Pick(words[1]));
+                Engine.Step();
+                break;
+            case "call":
+                Call(Pick(words[1]), words[2], words.Skip(3).ToArray());
+                Engine.Step();
+                break;
+            case "tap":
+                Engine.Tap(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
+                Engine.Step();
+                break;
+            case "key":
+                Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                Engine.Step();
+                break;
+            case "platform":
+                Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), words[1]);
+                break;
+            default:
+                return Help;
+        }
+        return "scene " + Engine.SceneName + ", time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// Numbers every active object; shows its position, text and sprite where it has them.
+    /// </summary>
+    static string List()
+    {
+        listed = Engine.Objects().Where(o => o != null && o.activeInHierarchy).ToList();
+        var lines = new List<string>();
+        for (int i = 0; i < listed.Count; i++)
+        {
+            var go = listed[i];
+            var text = go.GetComponent<Text>();
+            var image = go.GetComponent<Image>();
+            var sprite = go.GetComponent<SpriteRenderer>();
+            var p = go.transform.position;
+            var line = i + " " + Path(go) + string.Format(CultureInfo.InvariantCulture, " ({0:0.##},{1:0.##})", p.x, p.y);
+            if (text != null) line += " text=\"" + text.text + "\"";
+            if (image != null && image.sprite != null) line += " image=" + image.sprite.name;
+            if (sprite != null && sprite.sprite != null) line += " sprite=" + sprite.sprite.name;
+            lines.Add(line);
+        }
+        return string.Join(Environment.NewLine, lines);
+    }
+
+    static string Path(GameObject go)
+    {
+        return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+    }
+
+    static GameObject Pick(string key)
+    {
+        int index;
+        if (int.TryParse(key, out index)) return listed[index];
+        return GameObject.Find(key) ?? Engine.Objects().First(o => o.activeInHierarchy && o.name == key);
+    }
+
+    /// <summary>
+    /// What a Unity button's inspector binding does: calls a public method of one of the object's
+    /// components, with its arguments parsed from text.
+    /// </summary>
+    static void Call(GameObject go, string target, string[] args)
+    {
+        var parts = target.Split('.');
+        var component = go.GetComponents<Component>().First(c => c.GetType().Name == parts[0]);
+        var method = component.GetType().GetMethods().First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
+        var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        method.Invoke(component, values);
+    }
+}

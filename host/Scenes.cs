@@ -1,0 +1,42 @@
+// The scene builders: each creates the objects, prefabs and inspector values that the Unity scene
+// of that name holds for the game's scripts.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public static void Register()
+    {
+        Engine.RegisterScene("Loading", Loading);
+        Engine.RegisterScene("Main", MainMenu);
+        Engine.RegisterScene("SelectLevel", SelectLevel);
+        Engine.RegisterScene("Level", Level);
+        Engine.RegisterScene("MapEdit", MapEdit);
+        Engine.RegisterScene("MyHero", MyHero);
+    }
+
+    static void Loading()
+    {
+        Kit.Camera();
+        var loading = Kit.Make<BriroTix.LoadingController>("Canvas");
+        Kit.Fill(loading);
+        loading.image.AddComponent<Image>();
+    }
+
+    static void SelectLevel()
+    {
+        Kit.Camera();
+        var canvas = Kit.Make("Canvas");
+        Kit.Make("LevelsPanel", canvas.transform);
+        var item = Engine.CreatePrefab("LevelItem");
+        item.AddComponent<Button>();
+        item.AddComponent<Image>();
+        Kit.Label("labTitle", item.transform);
+        var levelItem = item.AddComponent<LevelItem>();
+        Kit.Fill(levelItem);
+        levelItem.imagePass.SetActive(false);
+        levelItem.imageLock.SetActive(false);
+        canvas.AddComponent<SelectLevelUIController>().levelObj = item;
+    }
+}

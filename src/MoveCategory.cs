@@ -1,0 +1,9 @@
+/// <summary>
+/// 移动类别
+/// </summary>
+public enum MoveCategory
+{
+    Land = 0,
+    Fly = 1,
+    Ground = Land
+}
