@@ -58,18 +58,19 @@ public static partial class Scenes
         ui.heroAvatarPrefab.AddComponent<Toggle>();
         var avatar = ui.heroAvatarPrefab.AddComponent<HeroAvatar>();
         Kit.Fill(avatar);
+        avatar.selectedImage.SetActive(false);
+        avatar.inBattleImage.SetActive(false);
+        avatar.lockImage.SetActive(false);
         ui.skillItemPrefab = Engine.CreatePrefab("SkillItem");
         ui.skillItemPrefab.AddComponent<Toggle>();
-        Kit.Fill(ui.skillItemPrefab.AddComponent<MyHeroSkillItem>());
-        foreach (var child in ui.heroAvatarPrefab.GetComponentsInChildren<Transform>().Concat(ui.skillItemPrefab.GetComponentsInChildren<Transform>()))
-        {
-            if (child.parent != null && child.GetComponent<Image>() == null) child.gameObject.SetActive(false);
-        }
+        var skillItem = ui.skillItemPrefab.AddComponent<MyHeroSkillItem>();
+        Kit.Fill(skillItem);
+        skillItem.SelectedImage.SetActive(false);
         Kit.Fill(ui);
         ui.skillPanel.SetActive(false);
 
         // A hero list item and the controller it reports to.
-        Kit.Make<HeroPanelController>("HeroPanelController");
+        Kit.Fill(Kit.Make<HeroPanelController>("HeroPanelController"));
         var heroData = GameData.getSingleData<HeroData>(1);
         var hero = Kit.Make<Hero>("Hero");
         hero.ID = heroData.ID;

@@ -43,7 +43,8 @@ public static class Kit
 
     /// <summary>
     /// Fills each public field of the component that is still empty and of a plain UI type (Text,
-    /// Image, Button, GameObject, Transform) with a child named after the field.
+    /// Image, Button, GameObject, Transform) with a child named after the field; a GameObject field
+    /// named as an image gets an Image.
     /// </summary>
     public static void Fill(Component component, Transform parent = null)
     {
@@ -55,6 +56,7 @@ public static class Kit
             if (field.FieldType == typeof(Text)) field.SetValue(component, Label(field.Name, parent));
             else if (field.FieldType == typeof(Image)) field.SetValue(component, Make<Image>(field.Name, parent));
             else if (field.FieldType == typeof(Button)) field.SetValue(component, ButtonWithText(field.Name, parent));
+            else if (field.FieldType == typeof(GameObject) && (field.Name.ToLower().Contains("image") || field.Name.StartsWith("img"))) field.SetValue(component, Make<Image>(field.Name, parent).gameObject);
             else if (field.FieldType == typeof(GameObject)) field.SetValue(component, Make(field.Name, parent));
             else if (field.FieldType == typeof(Transform)) field.SetValue(component, Make(field.Name, parent).transform);
         }

@@ -54,7 +54,9 @@ public static partial class Scenes
         luc.tips = tips.AddComponent<Text>();
         luc.battleSkillPerfab = Engine.CreatePrefab("battleSkill");
         luc.battleSkillPerfab.AddComponent<Button>();
-        Kit.Fill(luc.battleSkillPerfab.AddComponent<BattleSkillPanel>());
+        var skill = luc.battleSkillPerfab.AddComponent<BattleSkillPanel>();
+        Kit.Fill(skill);
+        skill.selectedImage.SetActive(false);
         luc.battleSkillItemInfoPerfab = Engine.CreatePrefab("battleSkillItemInfo");
         Kit.Fill(luc.battleSkillItemInfoPerfab.AddComponent<BattleSkillItemInfoPanel>());
         luc.fuhuoPanel = Kit.Panel<FuhuoPanel>("fuhuoPanel", t).gameObject;

@@ -17,6 +17,8 @@ public static class Program
     public static void Main(string[] args)
     {
         Scenes.Register();
+        // A player that opens a scene other than the menu still has a save to read.
+        GameData.initUserData();
         string scene = args.Length > 0 ? args[0] : "Loading";
         Engine.LoadScene(scene);
         Engine.Step();
@@ -51,7 +53,14 @@ public static class Program
             case "ls":
                 return List();
             case "click":
-                Engine.Click(Pick(words[1]));
+                var picked = Pick(words[1]);
+                // A click on a world object is a press at its place and then the release.
+                if (picked.GetComponent<Button>() == null && picked.GetComponent<Toggle>() == null)
+                {
+                    Engine.Tap(picked.transform.position);
+                    Engine.Step();
+                }
+                Engine.Click(picked);
                 Engine.Step();
                 break;
             case "call":

@@ -142,7 +142,7 @@ public class Monster : Unit
 			if (lwc.isReleaseSkill)
 			{
 				HeroAbility ability = lwc.selectBattleSkillPanel.ability;
-				if (ability.AbilityCategory.TriggerTarget == TriggerTarget.目标 && ability.AbilityCategory.TargetCategory == TargetCategory.敌军)
+				if (ability.AbilityCategory.TargetCategory == TargetCategory.敌军)
 				{
 					ability.execute(new object[] { this.gameObject });
 					ability.ReleaseTime = Time.time;
