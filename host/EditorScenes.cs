@@ -32,12 +32,12 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A prefab that is only a sprite on a tile.
+    /// A prefab that is only a sprite on a tile, showing its own art until a script sets another.
     /// </summary>
     static GameObject Sprite(string name)
     {
         var prefab = Engine.CreatePrefab(name);
-        prefab.AddComponent<SpriteRenderer>();
+        prefab.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(name);
         return prefab;
     }
 
@@ -47,9 +47,20 @@ public static partial class Scenes
         var canvas = Kit.Make("Canvas");
         var ui = canvas.AddComponent<MyHeroUIController>();
         ui.allHeroAvatarPanel = Kit.Make<ToggleGroup>("allHeroAvatarPanel", canvas.transform).gameObject;
-        ui.allSkillPanel = Kit.Make<ToggleGroup>("allSkillPanel", canvas.transform).gameObject;
+        // The info tab: the hero's title, description and Battle or Buy; the skill tab: the skills.
+        ui.infoPanel = Kit.Make("infoPanel", canvas.transform);
+        ui.heroTitleText = Kit.Label("heroTitleText", ui.infoPanel.transform);
+        ui.heroDescText = Kit.Label("heroDescText", ui.infoPanel.transform);
+        ui.skillPanel = Kit.Make("skillPanel", canvas.transform, null, false);
+        ui.allSkillPanel = Kit.Make<ToggleGroup>("allSkillPanel", ui.skillPanel.transform).gameObject;
+        ui.skillNameText = Kit.Label("skillNameText", ui.skillPanel.transform);
+        ui.skillDescText = Kit.Label("skillDescText", ui.skillPanel.transform);
         ui.infoToggleButton = Kit.Make<Toggle>("infoToggleButton", canvas.transform).gameObject;
         ui.skillToggleButton = Kit.Make<Toggle>("skillToggleButton", canvas.transform).gameObject;
+        // The two tabs are one toggle group: turning one on turns the other off.
+        var tabs = canvas.AddComponent<ToggleGroup>();
+        ui.infoToggleButton.GetComponent<Toggle>().group = tabs;
+        ui.skillToggleButton.GetComponent<Toggle>().group = tabs;
         ui.infoToggleButton.GetComponent<Toggle>().isOn = true;
         Kit.Make("SelectedImage", ui.infoToggleButton.transform);
         Kit.Make("SelectedImage", ui.skillToggleButton.transform, null, false);
@@ -66,8 +77,9 @@ public static partial class Scenes
         var skillItem = ui.skillItemPrefab.AddComponent<MyHeroSkillItem>();
         Kit.Fill(skillItem);
         skillItem.SelectedImage.SetActive(false);
-        Kit.Fill(ui);
-        ui.skillPanel.SetActive(false);
+        Kit.Fill(ui, ui.infoPanel.transform);
+        ui.battleButton.transform.Find("Text").GetComponent<Text>().text = "Battle";
+        ui.buyButton.transform.Find("Text").GetComponent<Text>().text = "Buy";
 
         // A hero list item and the controller it reports to.
         Kit.Fill(Kit.Make<HeroPanelController>("HeroPanelController"));

@@ -25,6 +25,7 @@ public static partial class Scenes
         floor.dropButton = Kit.ButtonWithText("dropButton", floor.operationUI).gameObject;
         lwc.stonePerfabs = Clearable<Stone>("stone");
         lwc.treePerfabs = Clearable<Tree>("tree");
+        lwc.treePerfabs.tag = "Tree";
         lwc.startPointPerfabs = Sprite("start");
         lwc.endPointPerfabs = Sprite("end");
         lwc.middlePointPerfabs = Sprite("middle");
@@ -68,11 +69,45 @@ public static partial class Scenes
         luc.optionPanel = Kit.Panel<UIPanelBase>("optionPanel", t).gameObject;
         luc.gemBuyPanel = Kit.Panel<UIPanelBase>("gemBuyPanel", t).gameObject;
         luc.confirmPanel = Kit.Panel<UIPanelBase>("confirmPanel", t).gameObject;
+        luc.startPanel = Kit.Make("startPanel", t);
+        luc.lastText = Kit.Label("lastText", luc.startPanel.transform);
+        luc.skillInfoPanel = Kit.Make("skillInfoPanel", t);
+        luc.skillInfoContentPanel = Kit.Make("skillInfoContentPanel", luc.skillInfoPanel.transform);
         Kit.Fill(luc);
         luc.cloudPanel.SetActive(false);
         luc.skillInfoPanel.SetActive(false);
         luc.txtHurtScore.gameObject.SetActive(false);
+        // The buttons' inspector bindings.
+        luc.btnPause.AddComponent<Button>().onClick.AddListener(luc.gamePauseControl);
+        luc.btnSpeed.AddComponent<Button>().onClick.AddListener(luc.gameSpeedControl);
+        luc.btnRecipe.GetComponent<Button>().onClick.AddListener(luc.ShowRecipeDialog);
+        Bind("btnSet", t, luc.showSetPanel);
+        Bind("btnSkillInfo", t, luc.showSkillInfoPanel);
+        Bind("btnView1", t, luc.btnView1);
+        Bind("btnView2", t, luc.btnView2);
+        Bind("btnClose", luc.skillInfoPanel.transform, luc.closeSkillInfoPanel);
+        Bind("btnFinish", luc.guidePanel.transform, luc.guidePanel.GetComponent<GuidePanel>().finishGuide);
+        Bind("btnResurrection", luc.fuhuoPanel.transform, luc.fuhuoPanel.GetComponent<FuhuoPanel>().resurrection);
+        var success = luc.successPanel.GetComponent<SuccessPanel>();
+        success.btnNext.onClick.AddListener(luc.goToNextLevel);
+        success.btnAgain.onClick.AddListener(luc.againLevel);
+        Bind("btnAgain", luc.failurePanel.transform, luc.againLevel);
+        Bind("btnAgain", luc.optionPanel.transform, luc.setAgainLevel);
+        foreach (var panel in new[] { luc.successPanel, luc.failurePanel, luc.optionPanel })
+        {
+            Bind("btnReturn", panel.transform, luc.returnCastle);
+        }
+        foreach (var panel in new[] { luc.optionPanel, luc.gemInfoPanel, luc.recipesModel })
+        {
+            var basePanel = panel.GetComponent<UIPanelBase>();
+            Bind("btnClose", panel.transform, () => basePanel.Hide(true));
+        }
         return ui;
+    }
+
+    static void Bind(string name, Transform parent, UnityEngine.Events.UnityAction action)
+    {
+        Kit.ButtonWithText(name, parent).onClick.AddListener(action);
     }
 
     static GameObject LinePrefab(string name)

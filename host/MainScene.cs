@@ -1,6 +1,7 @@
 // Builder of the castle menu scene (Main).
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -17,9 +18,14 @@ public static partial class Scenes
         main.musicSprite = AudioPrefab("Music");
         main.scenePanelPerfab = ScenePanelPrefab();
         main.filledImage = Kit.Make<Image>("filledImage", ui.transform).gameObject;
-        foreach (var name in new[] { "explanationButton", "gemButton", "recipeButton", "rankButton", "scoreButton" })
+        // The buttons' inspector bindings.
+        var buttons = new Dictionary<string, UnityAction> { { "explanationButton", main.showExplainPanel }, { "gemButton", main.goToGemFrom },
+            { "recipeButton", main.goToRecipeFrom }, { "rankButton", main.showSetNamePanel }, { "scoreButton", main.btnScoreClick } };
+        foreach (var pair in buttons)
         {
-            typeof(MainUIController).GetField(name).SetValue(main, Kit.ButtonWithText(name, ui.transform).gameObject);
+            var button = Kit.ButtonWithText(pair.Key, ui.transform);
+            button.onClick.AddListener(pair.Value);
+            typeof(MainUIController).GetField(pair.Key).SetValue(main, button.gameObject);
         }
         main.scoreButton.SetActive(false);
         main.rankPanel = Kit.Panel<RankPanel>("rankPanel", ui.transform).gameObject;
@@ -31,8 +37,8 @@ public static partial class Scenes
         }
         main.headImage = Kit.Make<Image>("headImage", ui.transform);
         Kit.Fill(main);
-        main.preButton.AddComponent<Button>();
-        main.nextButton.AddComponent<Button>();
+        main.preButton.AddComponent<Button>().onClick.AddListener(main.preButtonClick);
+        main.nextButton.AddComponent<Button>().onClick.AddListener(main.nextButtonClick);
         main.preButton.SetActive(false);
         main.cloudPanel.SetActive(false);
         main.startPanel.SetActive(false);

@@ -12,7 +12,7 @@ public static class Program
 {
     static List<GameObject> listed = new List<GameObject>();
 
-    const string Help = "commands: run N (frames) | sec S | ls | click N|name | call N|name Component.method [args] | tap X Y | key KeyCode | platform Name | help | quit";
+    const string Help = "commands: run N (frames) | sec S | ls | click N|name | call N|name Component.method [args] | call Class.method [args] | tap X Y | key KeyCode | platform Name | help | quit";
 
     public static void Main(string[] args)
     {
@@ -64,7 +64,10 @@ public static class Program
                 Engine.Step();
                 break;
             case "call":
-                Call(Pick(words[1]), words[2], words.Skip(3).ToArray());
+                if (words[1].Contains('.'))
+                    Call(null, words[1], words.Skip(2).ToArray());
+                else
+                    Call(Pick(words[1]), words[2], words.Skip(3).ToArray());
                 Engine.Step();
                 break;
             case "tap":
@@ -102,6 +105,9 @@ public static class Program
             if (text != null) line += " text=\"" + text.text + "\"";
             if (image != null && image.sprite != null) line += " image=" + image.sprite.name;
             if (sprite != null && sprite.sprite != null) line += " sprite=" + sprite.sprite.name;
+            if (image != null && (image.fillAmount < 1 || !image.color.Equals(Color.white))) line += string.Format(CultureInfo.InvariantCulture, " fill={0:0.##} color=({1:0.##},{2:0.##},{3:0.##})", image.fillAmount, image.color.r, image.color.g, image.color.b);
+            var audio = go.GetComponent<AudioSource>();
+            if (audio != null && audio.clip != null) line += " clip=" + audio.clip.name;
             lines.Add(line);
         }
         return string.Join(Environment.NewLine, lines);
@@ -121,14 +127,15 @@ public static class Program
 
     /// <summary>
     /// What a Unity button's inspector binding does: calls a public method of one of the object's
-    /// components, with its arguments parsed from text.
+    /// components (or, with no object, a static method of a game class), its arguments parsed from text.
     /// </summary>
     static void Call(GameObject go, string target, string[] args)
     {
         var parts = target.Split('.');
-        var component = go.GetComponents<Component>().First(c => c.GetType().Name == parts[0]);
-        var method = component.GetType().GetMethods().First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
+        object instance = go == null ? null : go.GetComponents<Component>().First(c => c.GetType().Name == parts[0]);
+        var type = instance == null ? typeof(GlobalManager).Assembly.GetType(parts[0]) : instance.GetType();
+        var method = type.GetMethods().First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
         var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-        method.Invoke(component, values);
+        method.Invoke(instance, values);
     }
 }

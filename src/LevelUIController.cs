@@ -121,6 +121,7 @@ public class LevelUIController : MonoBehaviourBase
 				this.guidePanel.GetComponent<GuidePanel>().onGuideFinish += () =>
 				{
 					this.isShowingGuide = false;
+					this.lastTime = Time.time;
 					this.startPanel.SetActive(true);
 				};
 				this.guidePanel.SetActive(true);
@@ -190,8 +191,8 @@ public class LevelUIController : MonoBehaviourBase
 			}
 
 			// Reaching 0 hides the start panel and hands control to the world controller by moving
-			// it into the placement state.
-			if(this.LastSecond == 0){
+			// it, once, from its start state into the placement state.
+			if(this.LastSecond == 0 && lwc.gameState == GameState.开始){
 				this.startPanel.SetActive(false);
 				lwc.gameState = GameState.提示放置;
 			}

@@ -259,6 +259,7 @@ public class MainUIController : MonoBehaviourBase
         scenes[currentSceneIndex - 1].SetActive(false);
         currentSceneIndex--;
         // Index 1 is the first world; there is no bound check, so the button must be hidden there.
+        nextButton.SetActive(true);
         if (currentSceneIndex == 1)
         {
             preButton.SetActive(false);
@@ -277,6 +278,7 @@ public class MainUIController : MonoBehaviourBase
         scenes[currentSceneIndex - 1].SetActive(false);
         currentSceneIndex++;
         // Hides next on the last world; scenes.Count equals the last 1-based index.
+        preButton.SetActive(true);
         if (currentSceneIndex == scenes.Count)
         {
             nextButton.SetActive(false);
