@@ -453,16 +453,19 @@ public class LevelTests : IDisposable
         var gem = Keep();
         var held = Hold(new Vector3(-1, -1, -1.1f), new Vector3(2.5f, 1, -1.1f));
         held.ForEach(m => m.Life = 1000);
-        // DivineLight (at once) is not ready before its 15 s.
+        // DivineLight (at once, 3 life, not past the full 20) is not ready before its 15 s.
         lwc.CastleLife = 10;
         Release(Skill<DivineLight>());
         Assert.Equal(10, lwc.CastleLife);
         Play.Until(() => Time.time >= 15, 15);
-        lwc.CastleLife = 10;
+        lwc.CastleLife = 16;
         Release(Skill<DivineLight>());
-        Assert.Equal(13, lwc.CastleLife);
+        Assert.Equal(19, lwc.CastleLife);
         Release(Skill<DivineLight>());
-        Assert.Equal(13, lwc.CastleLife);
+        Assert.Equal(19, lwc.CastleLife);
+        Skill<DivineLight>().ability.ReleaseTime = -15;
+        Release(Skill<DivineLight>());
+        Assert.Equal(20, lwc.CastleLife);
 
         // IceBlast at a point: 60 magic damage within 2.
         var iceBlast = Skill<IceBlast>();
@@ -673,6 +676,7 @@ public class LevelTests : IDisposable
         Assert.False(luc.optionPanel.activeSelf);
         Run("platform", "WindowsPlayer");
 
+        Call(Play.Named("tree"), "Tree.Clear");
         Run("click", "btnSpeed");
         Run("click", "btnSet");
         Run("click", "btnAgain");
@@ -680,6 +684,7 @@ public class LevelTests : IDisposable
         Assert.Empty(lwc.gemStore);
         Assert.Equal(ElementCategory.Nothing, lwc.elements[7, 0].elementCategory);
         Assert.Equal(3, Engine.Objects().Count(o => o.GetComponent<Tree>() != null));
+        Assert.Equal(ElementCategory.Body, lwc.elements[2, 2].elementCategory);
         Assert.Equal(new object[] { 1, 5, 1f, "Ready!" }, new object[] { lwc.Wave, lwc.stoneCount, Time.timeScale, Play.Text("lastText") });
         Run("sec", "3.1");
         Assert.Equal(GameState.放置, lwc.gameState);
