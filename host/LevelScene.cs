@@ -159,6 +159,9 @@ public static partial class Scenes
         var monster = prefab.AddComponent<Monster>();
         monster.sprite = Kit.Make<SpriteRenderer>("sprite", prefab.transform).gameObject;
         monster.sprite.AddComponent<Animator>();
+        // The die clips end with an event that removes the monster.
+        monster.sprite.AddComponent<MonsterSprite>().monster = prefab;
+        Engine.AnimationEvents["monster-die"] = Engine.AnimationEvents["flymonster-die"] = "destoryObj";
         monster.lifeBar = Kit.Make<LifeBar>("lifeBar", prefab.transform).gameObject;
         monster.lifeBar.AddComponent<Image>();
         Kit.Make("lifeBarBg", prefab.transform);

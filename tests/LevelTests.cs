@@ -323,7 +323,8 @@ public class LevelTests : IDisposable
         Assert.Equal(20, held[1].Life);
         Assert.True(held[0].isDie);
         Assert.DoesNotContain(held[0].gameObject, lwc.monsters);
-        Assert.False(held[0].transform.Find("lifeBar").gameObject.activeSelf);
+        // Its die clip's event removes the body.
+        Assert.True(held[0] == null);
         Assert.Equal("X2", Play.Text("txtMonsterCount"));
 
         // A tapped monster is shot first and its stats are shown.

@@ -110,6 +110,8 @@ namespace UnityEngine
         public static float FrameTime = 0.02f;
         public static string ResourcesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
         public static string SceneName { get; private set; }
+        // Animation events of the clips: state name -> method sent when that state is played.
+        public static readonly Dictionary<string, string> AnimationEvents = new Dictionary<string, string>();
 
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, List<GameObject>> prefabs = new Dictionary<string, List<GameObject>>();

@@ -115,7 +115,16 @@ namespace UnityEngine
         public float speed { get; set; } = 1;
         public string currentState { get; private set; }
 
-        public void Play(string stateName) => currentState = stateName;
+        // A clip's animation event: the method registered for the state is sent to the scripts of
+        // the animated object.
+        public void Play(string stateName)
+        {
+            currentState = stateName;
+            if (Engine.AnimationEvents.TryGetValue(stateName, out var method))
+            {
+                foreach (var b in gameObject.GetComponents<MonoBehaviour>()) Engine.Send(b, method);
+            }
+        }
 
         internal override void CopyFrom(Component original, Func<Object, Object> remap)
         {
