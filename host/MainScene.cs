@@ -17,7 +17,6 @@ public static partial class Scenes
         main.soundSprite = AudioPrefab("Sound");
         main.musicSprite = AudioPrefab("Music");
         main.scenePanelPerfab = ScenePanelPrefab();
-        main.filledImage = Kit.Make<Image>("filledImage", ui.transform).gameObject;
         // The buttons' inspector bindings.
         var buttons = new Dictionary<string, UnityAction> { { "explanationButton", main.showExplainPanel }, { "gemButton", main.goToGemFrom },
             { "recipeButton", main.goToRecipeFrom }, { "rankButton", main.showSetNamePanel }, { "scoreButton", main.btnScoreClick } };
@@ -35,7 +34,6 @@ public static partial class Scenes
         {
             typeof(MainUIController).GetField(name).SetValue(main, Kit.Panel<UIPanelBase>(name, ui.transform).gameObject);
         }
-        main.headImage = Kit.Make<Image>("headImage", ui.transform);
         Kit.Fill(main);
         main.preButton.AddComponent<Button>().onClick.AddListener(main.preButtonClick);
         main.nextButton.AddComponent<Button>().onClick.AddListener(main.nextButtonClick);

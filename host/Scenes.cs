@@ -1,6 +1,5 @@
 // The scene builders: each creates the objects, prefabs and inspector values that the Unity scene
 // of that name holds for the game's scripts.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -21,7 +20,6 @@ public static partial class Scenes
         Kit.Camera();
         var loading = Kit.Make<BriroTix.LoadingController>("Canvas");
         Kit.Fill(loading);
-        loading.image.AddComponent<Image>();
     }
 
     static void SelectLevel()
