@@ -79,6 +79,7 @@ public static partial class Scenes
         skillItem.SelectedImage.SetActive(false);
         Kit.Fill(ui, ui.infoPanel.transform);
         ui.battleButton.transform.Find("Text").GetComponent<Text>().text = "Battle";
+        Engine.Bind(ui.battleButton, ui.putInBattle);
         ui.buyButton.transform.Find("Text").GetComponent<Text>().text = "Buy";
 
         // A hero list item and the controller it reports to.

@@ -23,8 +23,8 @@ public static partial class Scenes
         var floor = lwc.floorPerfabs.AddComponent<Floor>();
         floor.operationUI = Kit.Make("OperationUI", lwc.floorPerfabs.transform, null, false).transform;
         floor.dropButton = Kit.ButtonWithText("dropButton", floor.operationUI).gameObject;
-        lwc.stonePerfabs = Clearable<Stone>("stone");
-        lwc.treePerfabs = Clearable<Tree>("tree");
+        lwc.stonePerfabs = Clearable<Stone>("stone", stone => stone.Clear);
+        lwc.treePerfabs = Clearable<Tree>("tree", tree => tree.Clear);
         lwc.treePerfabs.tag = "Tree";
         lwc.startPointPerfabs = Sprite("start");
         lwc.endPointPerfabs = Sprite("end");
@@ -78,9 +78,9 @@ public static partial class Scenes
         luc.skillInfoPanel.SetActive(false);
         luc.txtHurtScore.gameObject.SetActive(false);
         // The buttons' inspector bindings.
-        luc.btnPause.AddComponent<Button>().onClick.AddListener(luc.gamePauseControl);
-        luc.btnSpeed.AddComponent<Button>().onClick.AddListener(luc.gameSpeedControl);
-        luc.btnRecipe.GetComponent<Button>().onClick.AddListener(luc.ShowRecipeDialog);
+        Engine.Bind(luc.btnPause.AddComponent<Button>(), luc.gamePauseControl);
+        Engine.Bind(luc.btnSpeed.AddComponent<Button>(), luc.gameSpeedControl);
+        Engine.Bind(luc.btnRecipe.GetComponent<Button>(), luc.ShowRecipeDialog);
         Bind("btnSet", t, luc.showSetPanel);
         Bind("btnSkillInfo", t, luc.showSkillInfoPanel);
         Bind("btnView1", t, luc.btnView1);
@@ -89,8 +89,8 @@ public static partial class Scenes
         Bind("btnFinish", luc.guidePanel.transform, luc.guidePanel.GetComponent<GuidePanel>().finishGuide);
         Bind("btnResurrection", luc.fuhuoPanel.transform, luc.fuhuoPanel.GetComponent<FuhuoPanel>().resurrection);
         var success = luc.successPanel.GetComponent<SuccessPanel>();
-        success.btnNext.onClick.AddListener(luc.goToNextLevel);
-        success.btnAgain.onClick.AddListener(luc.againLevel);
+        Engine.Bind(success.btnNext, luc.goToNextLevel);
+        Engine.Bind(success.btnAgain, luc.againLevel);
         Bind("btnAgain", luc.failurePanel.transform, luc.againLevel);
         Bind("btnAgain", luc.optionPanel.transform, luc.setAgainLevel);
         foreach (var panel in new[] { luc.successPanel, luc.failurePanel, luc.optionPanel })
@@ -107,7 +107,7 @@ public static partial class Scenes
 
     static void Bind(string name, Transform parent, UnityEngine.Events.UnityAction action)
     {
-        Kit.ButtonWithText(name, parent).onClick.AddListener(action);
+        Engine.Bind(Kit.ButtonWithText(name, parent), action);
     }
 
     static GameObject LinePrefab(string name)
@@ -120,13 +120,14 @@ public static partial class Scenes
     /// <summary>
     /// A stone or tree: a sprite with its own menu whose button clears it.
     /// </summary>
-    static GameObject Clearable<T>(string name) where T : MonoBehaviour
+    static GameObject Clearable<T>(string name, System.Func<T, UnityEngine.Events.UnityAction> clear) where T : MonoBehaviour
     {
         var prefab = Sprite(name);
         prefab.AddComponent<Animator>();
         var operationUI = Kit.Make("OperationUI", prefab.transform, null, false).transform;
-        Kit.ButtonWithText("clearButton", operationUI);
-        typeof(T).GetField("operationUI").SetValue(prefab.AddComponent<T>(), operationUI);
+        var clearable = prefab.AddComponent<T>();
+        Engine.Bind(Kit.ButtonWithText("clearButton", operationUI), clear(clearable));
+        typeof(T).GetField("operationUI").SetValue(clearable, operationUI);
         return prefab;
     }
 

@@ -23,7 +23,7 @@ public static partial class Scenes
         foreach (var pair in buttons)
         {
             var button = Kit.ButtonWithText(pair.Key, ui.transform);
-            button.onClick.AddListener(pair.Value);
+            Engine.Bind(button, pair.Value);
             typeof(MainUIController).GetField(pair.Key).SetValue(main, button.gameObject);
         }
         main.scoreButton.SetActive(false);
@@ -35,8 +35,8 @@ public static partial class Scenes
             typeof(MainUIController).GetField(name).SetValue(main, Kit.Panel<UIPanelBase>(name, ui.transform).gameObject);
         }
         Kit.Fill(main);
-        main.preButton.AddComponent<Button>().onClick.AddListener(main.preButtonClick);
-        main.nextButton.AddComponent<Button>().onClick.AddListener(main.nextButtonClick);
+        Engine.Bind(main.preButton.AddComponent<Button>(), main.preButtonClick);
+        Engine.Bind(main.nextButton.AddComponent<Button>(), main.nextButtonClick);
         main.preButton.SetActive(false);
         main.cloudPanel.SetActive(false);
         main.startPanel.SetActive(false);
@@ -58,8 +58,12 @@ public static partial class Scenes
         {
             typeof(ScenePanel).GetField(name).SetValue(panel, Kit.Make<Image>(name, prefab.transform).gameObject);
         }
-        panel.btnStart = Kit.ButtonWithText("btnStart", prefab.transform).gameObject;
+        var start = Kit.ButtonWithText("btnStart", prefab.transform);
+        Engine.Bind(start, panel.startClick);
+        panel.btnStart = start.gameObject;
         Kit.Fill(panel);
+        Engine.Bind(Kit.ButtonWithText("btnSelectLevel", panel.subPanel.transform), panel.goToSelectLevel);
+        Engine.Bind(Kit.ButtonWithText("btnMyHero", panel.subPanel.transform), panel.goToMyHero);
         panel.subPanel.SetActive(false);
         return prefab;
     }

@@ -106,6 +106,8 @@ public static class Program
             if (image != null && image.sprite != null) line += " image=" + image.sprite.name;
             if (sprite != null && sprite.sprite != null) line += " sprite=" + sprite.sprite.name;
             if (image != null && (image.fillAmount < 1 || !image.color.Equals(Color.white))) line += string.Format(CultureInfo.InvariantCulture, " fill={0:0.##} color=({1:0.##},{2:0.##},{3:0.##})", image.fillAmount, image.color.r, image.color.g, image.color.b);
+            var camera = go.GetComponent<Camera>();
+            if (camera != null) line += string.Format(CultureInfo.InvariantCulture, " background=({0:0.##},{1:0.##},{2:0.##})", camera.backgroundColor.r, camera.backgroundColor.g, camera.backgroundColor.b);
             var audio = go.GetComponent<AudioSource>();
             if (audio != null && audio.clip != null) line += " clip=" + audio.clip.name;
             lines.Add(line);

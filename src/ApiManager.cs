@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using System.Text;
 using LitJson;
@@ -11,7 +10,7 @@ using LitJson;
 /// </summary>
 public class ApiManager
 {
-    public static string serverUrl
+    private static string serverUrl
     {
         get
         {

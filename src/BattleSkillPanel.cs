@@ -16,27 +16,10 @@ public class BattleSkillPanel : MonoBehaviour
     /// </summary>
     public GameObject selectedImage;
 
-    /// <summary>
-    /// Its fill is the part of the cooling time still to run.
-    /// </summary>
-    public Image coolingImage;
-
     void Start()
     {
         Button button = GetComponent<Button>();
-        if (button != null)
-        {
-            button.onClick.AddListener(OnClick);
-        }
-    }
-
-    void Update()
-    {
-        if (ability != null && coolingImage != null)
-        {
-            float remain = ability.CoolingTime - (Time.time - ability.ReleaseTime);
-            coolingImage.fillAmount = ability.CoolingTime > 0 ? Mathf.Clamp01(remain / ability.CoolingTime) : 0f;
-        }
+        button.onClick.AddListener(OnClick);
     }
 
     /// <summary>
@@ -44,7 +27,7 @@ public class BattleSkillPanel : MonoBehaviour
     /// </summary>
     public void OnClick()
     {
-        if (ability == null || Time.time - ability.ReleaseTime < ability.CoolingTime)
+        if (Time.time - ability.ReleaseTime < ability.CoolingTime)
         {
             return;
         }

@@ -15,8 +15,8 @@ public class FuhuoPanel : UIPanelBase
     }
 
     /// <summary>
-    /// Uses one revive, restores the castle's life and lets the level go on from the end of the
-    /// wave.
+    /// Uses one revive, restores the castle's life and lets the level go on by playing again the
+    /// wave that broke the castle: its monsters spawn anew from the start.
     /// </summary>
     public void resurrection()
     {
@@ -24,7 +24,9 @@ public class FuhuoPanel : UIPanelBase
         lwc.resurrectionCount--;
         lwc.CastleLife = lwc.castleLifeBase;
         Hide(false);
-        lwc.gameState = GameState.出怪结束;
+        lwc.enemiesSpawned = 0;
+        lwc.showMonterCount();
+        lwc.gameState = GameState.提示出怪;
     }
 
     /// <summary>

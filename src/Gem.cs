@@ -643,7 +643,7 @@ public class Gem : Unit
                     lwc.attackRangePerfabs.transform.position = transform.position - new Vector3(0, 0, 0.1f);
                     // Range marker scale is twice the ellipse half-axes so its size matches the
                     // isInRange check.
-                    lwc.attackRangePerfabs.transform.localScale = new Vector3(gem.AttackRange / 100 * 2, gem.AttackRange / 100 * 2 * lwc.sHeight / lwc.sWidth);
+                    lwc.attackRangePerfabs.transform.localScale = new Vector3(gem.AttackRange / 100f * 2, gem.AttackRange / 100f * 2 * lwc.sHeight / lwc.sWidth);
                     lwc.playPlaceSoundEffect();
 
                     animator.Play("twinkle");

@@ -481,8 +481,9 @@ public class LevelWorldController : MonoBehaviourBase {
                     var subline = Navigate.find(targetList[i], targetList[i + 1], elements);
                     if (subline != null && subline.Count > 0)
                     {
-                        // Each middle leg starts on the cell the previous leg ended on, so that
-                        // first cell is removed before appending to avoid listing it twice.
+                        // Each later leg, the last one too, starts on the cell the previous leg
+                        // ended on, so that first cell is removed before appending to avoid
+                        // listing it twice.
                         subline.Remove(subline[0]);
                         subline.ForEach(a => line.Add(a));
                     }
@@ -496,6 +497,7 @@ public class LevelWorldController : MonoBehaviourBase {
                 var subline2 = Navigate.find(targetList[targetList.Count - 1], end, elements);
                 if (subline2 != null && subline2.Count > 0)
                 {
+                    subline2.Remove(subline2[0]);
                     subline2.ForEach(a => line.Add(a));
                 }
                 else

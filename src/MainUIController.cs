@@ -398,7 +398,7 @@ public class MainUIController : MonoBehaviourBase
     }
 
     /// <summary>
-    /// Saves the language, drops cached text and scene data, then rebuilds the world panels so
+    /// Saves the language, drops cached text and every cached table, then rebuilds the world panels so
     /// titles load in the new language.
     /// </summary>
     public void ChangeTextByLanguage(Language language)
@@ -414,7 +414,7 @@ public class MainUIController : MonoBehaviourBase
         GameObjectEx.RemoveAllChildren(sceneContent);
         // Both the child objects and the list are cleared so stale panels are not paged through.
         scenes.Clear();
-        GameData.clearCache<SceneData>();
+        GameData.dataCache.Clear();
         
         initScenePanel();
         
@@ -482,14 +482,14 @@ public class MainUIController : MonoBehaviourBase
             scenes.Add(scene);
         }
 
-        // Only the first world starts visible, which matches currentSceneIndex starting at 1.
+        // Only the current world is visible (the first at the start), so a rebuild keeps the page.
         if (scenes.Count > 0)
         {
-            scenes[0].SetActive(true);
+            scenes[currentSceneIndex - 1].SetActive(true);
         }
 
-        // datas[0] is read with no emptiness check, so this needs at least one SceneData row.
-        int[] backgrounColor = GameData.getSingleData<SceneData>(datas[0].ID).BackgroundColor;
+        // The current world's row is read with no emptiness check, so this needs that SceneData row.
+        int[] backgrounColor = GameData.getSingleData<SceneData>(datas[currentSceneIndex - 1].ID).BackgroundColor;
         gameObject.GetComponent<Image>().color = new Color(backgrounColor[0] / 256.0f, backgrounColor[1] / 256.0f, backgrounColor[2] / 256.0f);
         
     }

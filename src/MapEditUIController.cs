@@ -25,7 +25,8 @@ public class MapEditUIController : MonoBehaviour
     {
         foreach (Element element in mdc.elements)
         {
-            element.elementCategory = ElementCategory.Nothing;
+            if (element.elementCategory == ElementCategory.Body)
+                element.elementCategory = ElementCategory.Nothing;
         }
 
         foreach (GameObject tree in mdc.mapTrees)

@@ -42,7 +42,8 @@ public class Unit : MonoBehaviour
     public int AttackCountBase { get; set; }
 
     /// <summary>
-    /// In hundredths of a world unit per second.
+    /// A monster's is in hundredths of a world unit per second; a bullet's is in world units per
+    /// second.
     /// </summary>
     public int MoveSpeed { get; set; }
 
@@ -61,18 +62,62 @@ public class Unit : MonoBehaviour
     /// </summary>
     public int TotalHurt { get; set; }
 
-    public bool IsWalk { get; set; } = true;
+    private bool isWalk = true;
+
+    public bool IsWalk
+    {
+        get
+        {
+            return isWalk;
+        }
+        set
+        {
+            isWalk = value;
+        }
+    }
 
     public GameObject target;
 
-    public List<Ability> Abilitys { get; set; } = new List<Ability>();
+    private List<Ability> abilitys = new List<Ability>();
 
-    public List<Buff> Buffs { get; set; } = new List<Buff>();
+    public List<Ability> Abilitys
+    {
+        get
+        {
+            return abilitys;
+        }
+        set
+        {
+            abilitys = value;
+        }
+    }
+
+    private List<Buff> buffs = new List<Buff>();
+
+    public List<Buff> Buffs
+    {
+        get
+        {
+            return buffs;
+        }
+        set
+        {
+            buffs = value;
+        }
+    }
+
+    private string uid = Guid.NewGuid().ToString();
 
     /// <summary>
     /// Unique per unit; keys the lines a gem draws on monsters.
     /// </summary>
-    public string UID { get; } = Guid.NewGuid().ToString();
+    public string UID
+    {
+        get
+        {
+            return uid;
+        }
+    }
 
     /// <summary>
     /// Runs the abilities triggered in this scene: passive ones with execute(), the others with the

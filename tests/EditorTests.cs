@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>
 /// The map editor (MapEdit) and the hero screen (MyHero).
 /// </summary>
-public class EditorTests
+public class EditorTests : FailsOnLoggedException
 {
     static int Count(string name)
     {
@@ -76,10 +76,15 @@ public class EditorTests
         Assert.Equal("[{\"Row\":0,\"Column\":1,\"PicName\":null},{\"Row\":3,\"Column\":8,\"PicName\":null},{\"Row\":6,\"Column\":5,\"PicName\":null}]", Saved<List<LevelPoint>>());
         Assert.Equal("[{\"Row\":0,\"Column\":2,\"Code\":\"S2\"}]", Saved<List<GemPoint>>());
 
+        // Removing every tree leaves the gem on its tile: it is saved and its tile takes no other.
         Call("MapEditUIController.RemoveAllTree");
         Call("MapEditUIController.SaveLevel");
+        Tap(0, 2).DropGem();
+        Call("MapEditUIController.SaveGems");
         Assert.Equal(0, Count("tree"));
+        Assert.Equal(1, Count("gem"));
         Assert.Equal("[]", Saved<List<LevelPoint>>());
+        Assert.Equal("[{\"Row\":0,\"Column\":2,\"Code\":\"S2\"}]", Saved<List<GemPoint>>());
 
         // Level 2: one route of four points.
         ui.txtLevel.text = "2";
@@ -117,13 +122,9 @@ public class EditorTests
         Assert.True(second.operationUI.gameObject.activeSelf);
         Assert.Equal(controller.currentSelectFloor, second.gameObject);
 
-        // The level's tree at (2,2) fills its tile: neither a tree nor a gem goes on it.
-        var tree = Tap(2, 2);
-        tree.DropTree();
-        tree.DropGem();
-        Play.Frames(1);
+        // The level's tree at (2,2) fills its tile: no tree goes on it.
+        Tap(2, 2).DropTree();
         Assert.Equal(3, Count("tree"));
-        Assert.Equal(0, Count("gem"));
     }
 
     static List<HeroAvatar> Avatars(MyHeroUIController ui)
@@ -172,7 +173,7 @@ public class EditorTests
         Click(ui.infoToggleButton);
         Assert.True(ui.infoPanel.activeSelf && !ui.skillPanel.activeSelf);
 
-        Call("MyHeroUIController.putInBattle");
+        Program.Execute(new[] { "click", "battleButton" });
         Assert.Equal(1, GameData.getData<UserData>().Heros.Single(h => h.IsBattle).ID);
         avatars = Avatars(ui);
         Assert.Equal(new[] { 1, 2, 3 }, avatars.Select(a => a.Id));

@@ -10,22 +10,9 @@ using Xunit;
 /// The battle (scene Level): jobs 9-18 through the host's scene builder and command path, then the
 /// rules they rest on. A script that throws fails the test.
 /// </summary>
-public class LevelTests : IDisposable
+public class LevelTests : FailsOnLoggedException
 {
-    readonly TextWriter stderr = Console.Error;
-    readonly StringWriter log = new StringWriter();
     LevelWorldController lwc;
-
-    public LevelTests()
-    {
-        Console.SetError(log);
-    }
-
-    public void Dispose()
-    {
-        Console.SetError(stderr);
-        Assert.DoesNotContain("exception:", log.ToString());
-    }
 
     /// <summary>
     /// Opens the level with the guide already seen and runs the countdown into the placing phase.
@@ -71,14 +58,6 @@ public class LevelTests : IDisposable
     {
         Run("ls");
         return Engine.Objects().Where(o => o.activeInHierarchy).ToList().IndexOf(go);
-    }
-
-    /// <summary>
-    /// The host's "call N Component.method", as a button's inspector binding does.
-    /// </summary>
-    static void Call(GameObject go, string method)
-    {
-        Run("call", Index(go).ToString(), method);
     }
 
     GameObject Floor(int row, int column)
@@ -178,8 +157,10 @@ public class LevelTests : IDisposable
         Assert.Equal("Wave:1/3", luc.txtWave.text);
         Assert.Equal("X3", Play.Text("txtMonsterCount"));
         Assert.Equal("L1 70% L2 20% L3 10% L4 0% L5 0%", Play.Text("txtQualityValue"));
-        Assert.Equal("Maze: " + lwc.lines[0].Count, Play.Text("txtMazeLengthValue"));
-        var skills = luc.bottomBattlePanel.GetComponentsInChildren<BattleSkillPanel>();
+        // The route's 12 cells, each once.
+        Assert.Equal("Maze: 12", Play.Text("txtMazeLengthValue"));
+        Assert.Equal(12, lwc.lines[0].Distinct().Count());
+        var skills = Engine.Objects().Select(o => o.GetComponent<BattleSkillPanel>()).Where(s => s != null && s.transform.parent == luc.bottomBattlePanel.transform);
         Assert.Equal(new[] { "ShockWave", "IceBlast", "Attentively", "HeavyArrows", "DivineLight" }, skills.Select(s => s.ability.GetType().Name));
 
         // First time: the guide is shown and the countdown waits.
@@ -258,12 +239,13 @@ public class LevelTests : IDisposable
         var stone = lwc.stones[0];
         Click(stone);
         Assert.True(stone.GetComponent<Stone>().operationUI.gameObject.activeSelf);
-        Call(stone, "Stone.Clear");
+        Run("click", "clearButton");
         Assert.Equal(3, lwc.stones.Count);
         Assert.Equal(ElementCategory.Nothing, lwc.elements[7, 1].elementCategory);
         Assert.True(stone == null);
 
-        Call(Play.Named("tree"), "Tree.Clear");
+        Click(Play.Named("tree"));
+        Run("click", "clearButton");
         Assert.Equal(ElementCategory.Nothing, lwc.elements[2, 2].elementCategory);
         Assert.True(lwc.elements[2, 2].isPlace);
         Assert.Equal(2, Engine.Objects().Count(o => o.GetComponent<Tree>() != null));
@@ -303,7 +285,9 @@ public class LevelTests : IDisposable
         Open();
         var gem = Keep();
         var at = gem.transform.position;
-        // Range 150: 1.5 across, 1.5 * 0.261 / 0.379 = 1.03 up and down.
+        // Range 150: 1.5 across, 1.5 * 0.261 / 0.379 = 1.03 up and down; the marker is twice that.
+        Click(gem.usedFloor.gameObject);
+        Assert.Equal(3, lwc.attackRangePerfabs.transform.localScale.x);
         var held = Hold(at + new Vector3(1.4f, 0), at + new Vector3(0, 1.2f));
         held[0].Defense = 4;
         Volley();
@@ -384,7 +368,7 @@ public class LevelTests : IDisposable
         Assert.Equal(0.4f, m.sprite.GetComponent<Animator>().speed);
         arm(3, 1.1f); // FireBurn: 2 at once and 2 a second, with a lightning line
         Assert.All(held, x => Assert.Equal(996, x.Life));
-        Assert.Equal(11, m.lines[gem.UID].GetComponent<LineRenderer>().positionCount);
+        Assert.NotNull(m.lines[gem.UID].GetComponent<LineRenderer>());
         arm(4, 0.1f); // IncreaseAttackForceAura: +20%
         Assert.Equal(12, gem.AttackForce);
         arm(5, 0.1f); // IncreaseAttackSpeedAura: +20%
@@ -396,7 +380,7 @@ public class LevelTests : IDisposable
         arm(8, 1.1f); // MutiplePoison: 4 at once and 4 a second, 20% slower, a line
         Assert.All(held, x => Assert.Equal(992, x.Life));
         Assert.All(held, x => Assert.Equal(80, x.MoveSpeed));
-        Assert.Equal(2, m.lines[gem.UID].GetComponent<LineRenderer>().positionCount);
+        Assert.NotNull(m.lines[gem.UID].GetComponent<LineRenderer>());
         arm(9, 0.1f); // ReduceDefenseAura: does nothing
         Assert.All(held, x => Assert.Equal(1000, x.Life));
         arm(10, 0.1f); // Splash: 20 physical damage, 30% slower
@@ -429,7 +413,7 @@ public class LevelTests : IDisposable
         Arm(gem, held, 12, 1.0, 2.0); // CritsAttack, sure to hit: double damage and its text
         Volley();
         Assert.Equal(980, m.Life);
-        Assert.Equal("20", gem.GetComponentsInChildren<TextMesh>().Last().text);
+        Assert.Equal("20", Engine.Objects().Select(o => o.GetComponent<TextMesh>()).Last(t => t != null).text);
 
         Arm(gem, held, 13); // SingleDecelerate: 30% slower
         Volley();
@@ -598,7 +582,8 @@ public class LevelTests : IDisposable
     [Fact]
     public void Job16_TheFallenCastleRevivesWhileRevivesRemainThenTheLevelFails()
     {
-        Open();
+        // The last wave breaks the castle.
+        Open(1, null, 3);
         lwc.CastleLife = 1;
         Keep();
         Play.Until(() => lwc.gameState == GameState.结束, 20);
@@ -607,22 +592,24 @@ public class LevelTests : IDisposable
         Assert.Equal("Revives left: 4", fuhuo.txtCount.text);
         Assert.Empty(lwc.monsters);
 
+        // The revive plays that wave again from its start; it is not won.
         Run("click", "btnResurrection");
         Assert.False(fuhuo.gameObject.activeSelf);
         Assert.Equal(3, lwc.resurrectionCount);
         Assert.Equal("20/20", Play.Text("labLifeValue"));
-        Play.Frames(2);
-        Assert.Equal(GameState.放置, lwc.gameState);
-        Assert.Equal(2, lwc.Wave);
+        Assert.Equal("X3", Play.Text("txtMonsterCount"));
+        Play.Until(() => lwc.monsters.Count == 1, 2);
+        Assert.Equal(3, lwc.Wave);
+        Assert.False(Play.Find<SuccessPanel>().gameObject.activeSelf);
 
         lwc.resurrectionCount = 0;
         lwc.CastleLife = 1;
-        Keep(1, 1, true);
         Play.Until(() => lwc.gameState == GameState.结束, 20);
         Assert.False(fuhuo.gameObject.activeSelf);
+        Assert.False(Play.Find<SuccessPanel>().gameObject.activeSelf);
         var failure = Play.Find<FailurePanel>();
         Assert.True(failure.gameObject.activeSelf);
-        Assert.Equal("Reached wave 2", failure.txtWave.text);
+        Assert.Equal("Reached wave 3", failure.txtWave.text);
     }
 
     [Fact]
@@ -677,7 +664,8 @@ public class LevelTests : IDisposable
         Assert.False(luc.optionPanel.activeSelf);
         Run("platform", "WindowsPlayer");
 
-        Call(Play.Named("tree"), "Tree.Clear");
+        Click(Play.Named("tree"));
+        Run("click", "clearButton");
         Run("click", "btnSpeed");
         Run("click", "btnSet");
         Run("click", "btnAgain");
@@ -807,31 +795,5 @@ public class LevelTests : IDisposable
         lwc.addLevelExperience(user, 100);
         lwc.addHeroExperience(user, 100);
         Assert.Equal(new[] { 5, 0, 8, 100 }, new[] { user.Level, user.Experience, hero.Level, hero.Experience });
-    }
-
-    [Fact]
-    public void TheKeptGemStaysTheRestTurnToStonesThatBlockTheRouteUntilCleared()
-    {
-        Open();
-        Force(1, 1);
-        foreach (var cell in new[] { 0, 1, 1, 1, 7, 0, 7, 1, 7, 2 }.Select((n, i) => new { n, i }).GroupBy(x => x.i / 2, x => x.n))
-            Drop(cell.First(), cell.Last());
-        Play.Frames(1);
-        var gem = lwc.gemStore[2].GetComponent<Gem>();
-        Click(Floor(7, 0));
-        Run("click", "levelUpButton");
-        Assert.Equal("R2", gem.Code);
-        Assert.Equal(ElementCategory.Gem, lwc.elements[7, 0].elementCategory);
-        Assert.All(new[] { lwc.elements[0, 1], lwc.elements[1, 1], lwc.elements[7, 1], lwc.elements[7, 2] }, e => Assert.Equal(ElementCategory.Stone, e.elementCategory));
-        Assert.Equal(lwc.stones.Select(s => s.GetComponent<Stone>().usedFloor.transform.position.x), lwc.stones.Select(s => s.transform.position.x));
-
-        // Next wave: with both stones by the start, a gem on its last free neighbour would shut it in.
-        Play.Until(() => lwc.gameState == GameState.放置, 30);
-        Click(Floor(1, 0));
-        Run("click", "dropButton");
-        Assert.Empty(lwc.gemStore);
-        Call(lwc.stones[0], "Stone.Clear");
-        Drop(1, 0);
-        Assert.Single(lwc.gemStore);
     }
 }

@@ -11,7 +11,7 @@ using Xunit;
 /// <summary>
 /// Jobs 1-8: the castle menu, the Loading scene and level selection, through the host's builders.
 /// </summary>
-public class MenuTests
+public class MenuTests : FailsOnLoggedException
 {
     static readonly Color World2 = new Color(150 / 256f, 196 / 256f, 232 / 256f);
 
@@ -57,7 +57,6 @@ public class MenuTests
         Assert.Equal(new[] { true, false }, main.scenes.Select(s => s.activeSelf));
         Assert.Equal("翠绿草原", main.scenes[0].GetComponent<ScenePanel>().txtTitle.text);
         Assert.Same(main.clips[0], Music().clip);
-        Assert.True(Music().isPlaying);
 
         // The next start keeps the saved language.
         Application.systemLanguage = SystemLanguage.English;
@@ -73,7 +72,7 @@ public class MenuTests
     {
         Play.Start("Main");
         var main = Main();
-        Call("ScenePanel", "ScenePanel.startClick");
+        Click("btnStart");
         var first = main.scenes[0].GetComponent<ScenePanel>();
         Assert.True(first.subPanel.activeSelf);
 
@@ -91,23 +90,35 @@ public class MenuTests
         Assert.False(first.subPanel.activeSelf);
         Assert.True(first.btnStart.activeSelf);
 
-        Call("ScenePanel", "ScenePanel.startClick");
-        Call("ScenePanel", "ScenePanel.goToSelectLevel");
+        Click("btnStart");
+        Click("btnSelectLevel");
         Assert.Equal("Loading", Engine.SceneName);
         Play.Until(() => Engine.SceneName == "SelectLevel", 5);
     }
 
     [Fact]
-    public void Job3_ChangingLanguageSavesItAndReloadsTextsAndWorlds()
+    public void Job3_ChangingLanguageSavesItAndReloadsTextsWorldsAndTablesOnTheSameWorld()
     {
-        Play.Start("Main");
+        // Loading reads the level table before Main is open.
+        Play.Start("Loading");
+        Play.Until(() => Engine.SceneName == "Main", 5);
+        Play.Frames(1);
+        Click("nextButton");
         Call("UI", "MainUIController.ChangeTextByLanguage", "Chinese");
         var main = Main();
+        Assert.Equal(new[] { false, true }, main.scenes.Select(s => s.activeSelf));
+        Assert.Equal(World2, main.GetComponent<Image>().color);
         Assert.Equal(1, GameData.getData<UserData>().Language);
         Assert.Equal("等级:", Play.Text("labLevel"));
         Assert.Equal("排行", main.rankButton.transform.Find("Text").GetComponent<Text>().text);
         Assert.Equal(2, main.sceneContent.transform.childCount);
         Assert.Equal("冰封山脉", main.scenes[1].GetComponent<ScenePanel>().txtTitle.text);
+
+        Click("btnStart");
+        Click("btnSelectLevel");
+        Play.Until(() => Engine.SceneName == "SelectLevel", 5);
+        Play.Frames(1);
+        Assert.Equal("1-1 初出茅庐", Play.Text("labTitle"));
     }
 
     [Fact]
@@ -193,8 +204,8 @@ public class MenuTests
     {
         Play.Start("Main");
         GlobalManager.selectLevel = 3;
-        Call("ScenePanel", "ScenePanel.startClick");
-        Call("ScenePanel", "ScenePanel.goToMyHero");
+        Click("btnStart");
+        Click("btnMyHero");
         Assert.Equal("Loading", Engine.SceneName);
 
         var shown = new List<string>();

@@ -77,3 +77,23 @@ public static class Play
         }
     }
 }
+
+/// <summary>
+/// Base of the test classes: a script exception that the engine logged during a test fails it.
+/// </summary>
+public abstract class FailsOnLoggedException : IDisposable
+{
+    readonly TextWriter stderr = Console.Error;
+    readonly StringWriter log = new StringWriter();
+
+    protected FailsOnLoggedException()
+    {
+        Console.SetError(log);
+    }
+
+    public void Dispose()
+    {
+        Console.SetError(stderr);
+        Assert.DoesNotContain("exception:", log.ToString());
+    }
+}

@@ -4,12 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// The rules the jobs rest on: path search, buffs, damage, the data tables and the save.
 /// </summary>
-public class RuleTests
+public class RuleTests : FailsOnLoggedException
 {
     [Fact]
     public void NavigateFindsTheShortestRouteAroundWallsAndNoneWhenClosed()
@@ -46,6 +47,7 @@ public class RuleTests
         var monster = Kit.Make<Monster>("monster");
         monster.IsWalk = false;
         monster.lifeBar = Kit.Make<LifeBar>("lifeBar", monster.transform).gameObject;
+        monster.lifeBar.AddComponent<Image>();
         monster.sprite = Kit.Make<SpriteRenderer>("sprite", monster.transform).gameObject;
         monster.AttackForceBase = monster.AttackForce = 100;
         monster.Life = monster.LifeBase = 100;
@@ -60,7 +62,7 @@ public class RuleTests
         Assert.Equal(200, monster.AttackForce);
 
         // Burns at once, then at 0.5, 1.0 and 1.5 s; gone at 1.9 s with the tint.
-        monster.sprite.GetComponent<SpriteRenderer>().color = Color.red;
+        monster.sprite.GetComponent<SpriteRenderer>().color = new Color(1, 0, 0);
         monster.addBuff(new FireBurnBuff { value = 10, IntervalTime = 0.5, EndTime = Time.time + 1.9f, ExecuteCategory = ExecuteCategory.周期 });
         Assert.Equal(90, monster.Life);
         Engine.Run(0.6f);

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.EventSystems;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -146,6 +147,12 @@ namespace UnityEngine
         public static GameObject CreatePrefab(string name)
         {
             return new GameObject(name) { prefabRoot = true };
+        }
+
+        // An inspector binding of a button: a copy of its object calls the copy's own component.
+        public static void Bind(Button button, UnityAction call)
+        {
+            button.onClick.persistent.Add(call);
         }
 
         public static void LoadScene(string name)

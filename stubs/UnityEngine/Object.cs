@@ -1,6 +1,5 @@
 // Stand-in for the Unity API (Object, GameObject, Component, Behaviour, Transform), not the real engine.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -66,16 +65,6 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj)
         {
             Engine.DestroyNow(obj);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -145,10 +134,6 @@ namespace UnityEngine
         // Not a prefab part (under a root made by Engine.CreatePrefab) and not destroyed.
         internal bool InScene => !destroyed && !transform.root.gameObject.prefabRoot;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -180,20 +165,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var found = new List<T>();
-            Collect(this, includeInactive, found);
-            return found.ToArray();
-        }
-
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
-        {
-            if (!includeInactive && !go.activeInHierarchy) return;
-            found.AddRange(go.GetComponents<T>());
-            foreach (var child in go.transform.children) Collect(child.gameObject, includeInactive, found);
         }
 
         public T AddComponent<T>() where T : Component
@@ -244,12 +215,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        public string tag
-        {
-            get => gameObject.tag;
-            set => gameObject.tag = value;
-        }
-
         public override string name
         {
             get => gameObject != null ? gameObject.name : base.name;
@@ -263,16 +228,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return gameObject.GetComponents<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
         // Instantiate: take over the original's state; remap turns references into the original's
@@ -295,7 +250,7 @@ namespace UnityEngine
     }
 
     // World position = parent position + parent lossy scale * local position; rotation is only stored.
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
@@ -381,11 +336,6 @@ namespace UnityEngine
         public Transform FindChild(string name)
         {
             return Find(name);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToList().GetEnumerator();
         }
     }
 }

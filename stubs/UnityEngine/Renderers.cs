@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public void SetColor(string name, Color color) => colors[name] = color;
 
-        public Color GetColor(string name) => colors.TryGetValue(name, out var color) ? color : Color.black;
-
         internal Material Copy()
         {
             var copy = new Material { name = name };
@@ -60,32 +58,19 @@ namespace UnityEngine
         }
     }
 
+    // Nothing is drawn, so the line's widths and points are not kept.
     public class LineRenderer : Component
     {
-        Vector3[] positions = new Vector3[2];
-
-        public float startWidth { get; private set; } = 1;
-        public float endWidth { get; private set; } = 1;
-        public int positionCount => positions.Length;
-
         public void SetWidth(float start, float end)
         {
-            startWidth = start;
-            endWidth = end;
         }
 
-        public void SetVertexCount(int count) => Array.Resize(ref positions, count);
-
-        public void SetPosition(int index, Vector3 position) => positions[index] = position;
-
-        public Vector3 GetPosition(int index) => positions[index];
-
-        internal override void CopyFrom(Component original, Func<Object, Object> remap)
+        public void SetVertexCount(int count)
         {
-            var line = (LineRenderer)original;
-            positions = (Vector3[])line.positions.Clone();
-            startWidth = line.startWidth;
-            endWidth = line.endWidth;
+        }
+
+        public void SetPosition(int index, Vector3 position)
+        {
         }
     }
 
@@ -109,17 +94,14 @@ namespace UnityEngine
         }
     }
 
-    // Play records the state name in currentState.
     public class Animator : Behaviour
     {
         public float speed { get; set; } = 1;
-        public string currentState { get; private set; }
 
         // A clip's animation event: the method registered for the state is sent to the scripts of
         // the animated object.
         public void Play(string stateName)
         {
-            currentState = stateName;
             if (Engine.AnimationEvents.TryGetValue(stateName, out var method))
             {
                 foreach (var b in gameObject.GetComponents<MonoBehaviour>()) Engine.Send(b, method);
@@ -131,16 +113,16 @@ namespace UnityEngine
             base.CopyFrom(original, remap);
             var animator = (Animator)original;
             speed = animator.speed;
-            currentState = animator.currentState;
         }
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
+        // Nothing is heard.
+        public void Play()
+        {
+        }
 
         internal override void CopyFrom(Component original, Func<Object, Object> remap)
         {
@@ -163,7 +145,5 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider { get; internal set; }
-        public GameObject gameObject => collider?.gameObject;
     }
 }

@@ -9,14 +9,12 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.black;
 
         internal override void CopyFrom(Component original, Func<Object, Object> remap)
         {
             base.CopyFrom(original, remap);
             var label = (Text)original;
             text = label.text;
-            color = label.color;
         }
     }
 
@@ -43,6 +41,12 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        internal override void CopyFrom(Component original, Func<Object, Object> remap)
+        {
+            base.CopyFrom(original, remap);
+            onClick.CopyPersistent(((Button)original).onClick, remap);
+        }
     }
 
     public class ToggleGroup : Behaviour
