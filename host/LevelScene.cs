@@ -105,11 +105,6 @@ public static partial class Scenes
         return ui;
     }
 
-    static void Bind(string name, Transform parent, UnityEngine.Events.UnityAction action)
-    {
-        Engine.Bind(Kit.ButtonWithText(name, parent), action);
-    }
-
     static GameObject LinePrefab(string name)
     {
         var prefab = Engine.CreatePrefab(name);
@@ -126,7 +121,7 @@ public static partial class Scenes
         prefab.AddComponent<Animator>();
         var operationUI = Kit.Make("OperationUI", prefab.transform, null, false).transform;
         var clearable = prefab.AddComponent<T>();
-        Engine.Bind(Kit.ButtonWithText("clearButton", operationUI), clear(clearable));
+        Bind("clearButton", operationUI, clear(clearable));
         typeof(T).GetField("operationUI").SetValue(clearable, operationUI);
         return prefab;
     }

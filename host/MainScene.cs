@@ -22,8 +22,7 @@ public static partial class Scenes
             { "recipeButton", main.goToRecipeFrom }, { "rankButton", main.showSetNamePanel }, { "scoreButton", main.btnScoreClick } };
         foreach (var pair in buttons)
         {
-            var button = Kit.ButtonWithText(pair.Key, ui.transform);
-            Engine.Bind(button, pair.Value);
+            var button = Bind(pair.Key, ui.transform, pair.Value);
             typeof(MainUIController).GetField(pair.Key).SetValue(main, button.gameObject);
         }
         main.scoreButton.SetActive(false);
@@ -58,12 +57,10 @@ public static partial class Scenes
         {
             typeof(ScenePanel).GetField(name).SetValue(panel, Kit.Make<Image>(name, prefab.transform).gameObject);
         }
-        var start = Kit.ButtonWithText("btnStart", prefab.transform);
-        Engine.Bind(start, panel.startClick);
-        panel.btnStart = start.gameObject;
+        panel.btnStart = Bind("btnStart", prefab.transform, panel.startClick).gameObject;
         Kit.Fill(panel);
-        Engine.Bind(Kit.ButtonWithText("btnSelectLevel", panel.subPanel.transform), panel.goToSelectLevel);
-        Engine.Bind(Kit.ButtonWithText("btnMyHero", panel.subPanel.transform), panel.goToMyHero);
+        Bind("btnSelectLevel", panel.subPanel.transform, panel.goToSelectLevel);
+        Bind("btnMyHero", panel.subPanel.transform, panel.goToMyHero);
         panel.subPanel.SetActive(false);
         return prefab;
     }

@@ -15,6 +15,16 @@ public static partial class Scenes
         Engine.RegisterScene("MyHero", MyHero);
     }
 
+    /// <summary>
+    /// A button child with its inspector binding.
+    /// </summary>
+    static Button Bind(string name, Transform parent, UnityEngine.Events.UnityAction action)
+    {
+        var button = Kit.ButtonWithText(name, parent);
+        Engine.Bind(button, action);
+        return button;
+    }
+
     static void Loading()
     {
         Kit.Camera();
