@@ -381,8 +381,13 @@ public class LevelTests : FailsOnLoggedException
         Assert.All(held, x => Assert.Equal(992, x.Life));
         Assert.All(held, x => Assert.Equal(80, x.MoveSpeed));
         Assert.NotNull(m.lines[gem.UID].GetComponent<LineRenderer>());
-        arm(9, 0.1f); // ReduceDefenseAura: does nothing
-        Assert.All(held, x => Assert.Equal(1000, x.Life));
+        arm(9, 0.1f); // ReduceDefenseAura: 3 less defense while in range, back 5 s after leaving
+        Click(m.gameObject);
+        var luc = Play.Find<LevelUIController>();
+        Assert.Equal("0<color=#d71345>-3</color>", luc.txtMonsterDefense.text);
+        m.transform.position = new Vector3(5, 5);
+        Run("sec", "5.2");
+        Assert.Equal("0", luc.txtMonsterDefense.text);
         arm(10, 0.1f); // Splash: 20 physical damage, 30% slower
         Assert.All(held, x => Assert.Equal(980, x.Life));
         Assert.All(held, x => Assert.Equal(70, x.MoveSpeed));
