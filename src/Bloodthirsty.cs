@@ -23,7 +23,7 @@ public class Bloodthirsty : Ability
         Gem gem = ReleaseUnit as Gem;
         List<GameObject> gems = new List<GameObject>();
         int range = ReleaseUnit.AttackRange;
-        int rate =Convert.ToInt32(Params[0]);
+        float rate =Convert.ToSingle(Params[0]);
         int duration = Convert.ToInt32(Params[1]);
         //获取满足条件的单位
         foreach (GameObject go in gem.lwc.gems)

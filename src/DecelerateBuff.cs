@@ -12,29 +12,35 @@ public class DecelerateBuff : Buff
 
     private float maxMoveSpeed=0.8f;
 
+    /// <summary>
+    /// 实际降低的速度（下限截断之后），移除时加回
+    /// </summary>
+    private int taken;
+
     public DecelerateBuff()
     { 
     }
 
     /// <summary>
     /// The slow is value times MoveSpeedBase, truncated. Speed is clamped to at least 20% of base:
-    /// with base 10, speed cannot go below 2.
+    /// with base 10, speed cannot go below 2. The amount actually taken is kept for removeFrom.
     /// </summary>
     public override void execute(Unit unit)
     {
+        taken = unit.MoveSpeed;
         //增加减速比例
         unit.MoveSpeed -= (int)(value * unit.MoveSpeedBase);
         if (unit.MoveSpeed < (1 - maxMoveSpeed) * unit.MoveSpeedBase)//不能让速度比基础速度的百分之二十低
         {
-            unit.MoveSpeed = (int)((1 - maxMoveSpeed) * unit.MoveSpeedBase);
+            unit.MoveSpeed = Mathf.RoundToInt((1 - maxMoveSpeed) * unit.MoveSpeedBase);
         }
+        taken -= unit.MoveSpeed;
     }
 
     public override void removeFrom(Unit unit)
     {
-        // Adds back the full slow, then caps the speed at base. A clamped slow could otherwise
-        // push speed above base.
-        unit.MoveSpeed += (int)(value * unit.MoveSpeedBase);
+        // Adds back what the slow took after the clamp, then caps the speed at base.
+        unit.MoveSpeed += taken;
         if (unit.MoveSpeed > unit.MoveSpeedBase)
         {
             unit.MoveSpeed = unit.MoveSpeedBase;

@@ -151,9 +151,9 @@ public class Floor : MonoBehaviour
     private void OnMouseUp()
     {
         bool isTap = false;
-        // Desktop and editor read the mouse pointer; other platforms read the first touch, which
-        // must exist when this runs.
-        if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
+        // Desktop and editor, or any click with no touch, read the mouse pointer; other platforms
+        // read the first touch.
+        if (Input.touchCount == 0 || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
         {
             isTap = !EventSystem.current.IsPointerOverGameObject();
         }

@@ -24,7 +24,7 @@ public class GameData
             string language = GlobalManager.language.ToString();
             TextAsset asset = Resources.Load<TextAsset>("GameData/" + language + "/TextData");
 
-            string[] lines = asset.text.Split(new char[] { '\n' });
+            string[] lines = asset.text.Split(new char[] { '\r', '\n' });
             foreach (string line in lines)
             {
                 string[] contents = line.Split(new char[] { '|' });

@@ -316,7 +316,8 @@ public class Gem : Unit
 
     /// <summary>
     /// Builds the combines this gem can make now: for each target whose recipe the user has, this
-    /// gem plus the first gem found for each other ingredient.
+    /// gem for one ingredient of its code plus, for each other ingredient, the first gem of that
+    /// code not yet taken.
     /// </summary>
     public void checkGemsForCombine(List<GameObject> gems)
     {
@@ -331,13 +332,15 @@ public class Gem : Unit
                 string[] recipes = hasRecipeData.CombineRecipes;
                 List<GameObject> gameObjects = new List<GameObject>();
                 gameObjects.Add(this.transform.gameObject);
+                bool selfTaken = false;
 
                 foreach (string str in recipes)
                 {
-                    // Every ingredient equal to this gem's code is skipped, since this gem stands
-                    // in for it.
-                    if (str == this.Code)
+                    // The first ingredient equal to this gem's code is skipped, since this gem
+                    // stands in for it.
+                    if (str == this.Code && !selfTaken)
                     {
+                        selfTaken = true;
                         continue;
                     }
 
@@ -346,7 +349,7 @@ public class Gem : Unit
                         Gem aGem = gemGameObject.GetComponent<Gem>();
 
 
-                        if (aGem.Code == str)
+                        if (aGem.Code == str && !gameObjects.Contains(gemGameObject))
                         {
                             gameObjects.Add(gemGameObject);
                             break;
@@ -571,7 +574,7 @@ public class Gem : Unit
     public void MouseUp()
     {
         bool isTap = false;
-        if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
+        if (Input.touchCount == 0 || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
         {
             isTap = !EventSystem.current.IsPointerOverGameObject();
         }

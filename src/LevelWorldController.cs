@@ -325,9 +325,9 @@ public class LevelWorldController : MonoBehaviourBase {
         if (Input.GetMouseButton(0))
         {
             var isCancel = false;
-            // Desktop builds test the mouse pointer. Other platforms test the first touch by its
-            // finger id.
-            if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
+            // Desktop builds, and any press with no touch, test the mouse pointer. Other platforms
+            // test the first touch by its finger id.
+            if (Input.touchCount == 0 || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
             {
                 isCancel = !EventSystem.current.IsPointerOverGameObject();
             }
@@ -391,6 +391,7 @@ public class LevelWorldController : MonoBehaviourBase {
                     scoreHurt = enemyController.LifeBase;
                 }
                 monsters.Remove(enemy);
+                i--;
                 enemyController.die();
                 updateMonsterCount();
             }
@@ -413,6 +414,7 @@ public class LevelWorldController : MonoBehaviourBase {
                         }
                         CastleLife -= enemyController.AttackForce;
                         monsters.Remove(enemy);
+                        i--;
                         enemyController.die();
                         updateMonsterCount();
                         Destroy(enemy);
@@ -461,8 +463,8 @@ public class LevelWorldController : MonoBehaviourBase {
             {
                 targetList.Add(elements[list[i].Row, list[i].Column]);
             }
-            // A line with only a start and an end is searched directly, and the result is used as
-            // returned.
+            // A line with only a start and an end is searched directly; no path there also makes
+            // lines null.
             if (targetList.Count > 0)
             {
                 var subLine = Navigate.find(start, targetList[0], elements);
@@ -509,7 +511,15 @@ public class LevelWorldController : MonoBehaviourBase {
             else
             {
                 var subline = Navigate.find(start, end, elements);
-                line = subline;
+                if (subline != null && subline.Count > 0)
+                {
+                    line = subline;
+                }
+                else
+                {
+                    lines = null;
+                    return;
+                }
             }
             lines.Add(line);
         }

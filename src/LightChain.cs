@@ -11,7 +11,7 @@ public class LightChain : HeroAbility
 	
 	/// <summary>
 	/// Chains from targets[0] to monsters within 1 unit of the last one hit. Params[0] caps the
-	/// jump count.
+	/// count of monsters hit; monsters out of reach do not count.
 	/// </summary>
 	public override void execute (params object[] targets)
 	{
@@ -56,12 +56,12 @@ public class LightChain : HeroAbility
 				monster.magicAttack(value2,null);
 
 				exceptPoint = m.transform.position;
-			}
-			
-			jump ++;
 
-			if(jump >= value1){
-				break;
+				jump ++;
+
+				if(jump >= value1){
+					break;
+				}
 			}
 
 		}

@@ -122,13 +122,13 @@ public class Monster : Unit
 	}
 
 	/// <summary>
-	/// Desktop players check the mouse pointer and other platforms the first touch. Clicks over UI
-	/// are ignored. While a skill aimed at an enemy target is being released, it is cast on this
-	/// monster; otherwise the monster gets focus fire.
+	/// Desktop players, or a click with no touch, check the mouse pointer; else the first touch.
+	/// Clicks over UI are ignored. While a skill aimed at an enemy target is being released, it is
+	/// cast on this monster; otherwise the monster gets focus fire.
 	/// </summary>
 	void OnMouseUp() {
 		bool res = false;
-		if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor
+		if(Input.touchCount == 0 || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor
 			|| Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
 		{
 			res =  !EventSystem.current.IsPointerOverGameObject() ;

@@ -16,6 +16,11 @@ public class PoisonBuff:Buff
 
     private float maxMoveSpeed = 0.8f;
 
+    /// <summary>
+    /// 实际降低的速度（下限截断之后），移除时加回
+    /// </summary>
+    private int taken;
+
     public PoisonBuff()
     { 
     }
@@ -30,12 +35,14 @@ public class PoisonBuff:Buff
         unit.magicAttack(hurt,unit);
 
         //增加减速比例
+        taken = unit.MoveSpeed;
         unit.MoveSpeed -= (int)(unit.MoveSpeedBase * reduceSpeedRate);
         // With base 10 and a rate of 0.9, speed would drop to 1; the clamp holds it at 2.
         if (unit.MoveSpeed < (1 - maxMoveSpeed) * unit.MoveSpeedBase)//不能让速度比基础速度的百分之二十低
         {
-            unit.MoveSpeed = (int)((1 - maxMoveSpeed) * unit.MoveSpeedBase);
+            unit.MoveSpeed = Mathf.RoundToInt((1 - maxMoveSpeed) * unit.MoveSpeedBase);
         }
+        taken -= unit.MoveSpeed;
     }
 
     public override void executeInterval(Unit unit)
@@ -45,9 +52,8 @@ public class PoisonBuff:Buff
 
     public override void removeFrom(Unit unit)
     {
-        // Caps at base, because the amount added back can exceed the amount actually removed after
-        // clamping.
-        unit.MoveSpeed += (int)(unit.MoveSpeedBase * reduceSpeedRate);
+        // Adds back what the slow took after the clamp, then caps at base.
+        unit.MoveSpeed += taken;
         if (unit.MoveSpeed > unit.MoveSpeedBase)
         {
             unit.MoveSpeed = unit.MoveSpeedBase;

@@ -23,13 +23,13 @@ public class Stone : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Ignores clicks over UI, checked by mouse on desktop and by first touch elsewhere. While the
-	/// camera moves, only the old operation UI is hidden.
+	/// Ignores clicks over UI, checked by mouse on desktop or with no touch, else by first touch.
+	/// While the camera moves, only the old operation UI is hidden.
 	/// </summary>
 	public void OnMouseUp(){
 
 		bool res = false;
-		if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor
+		if(Input.touchCount == 0 || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor
 			|| Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
 		{
 			res =  !EventSystem.current.IsPointerOverGameObject() ;

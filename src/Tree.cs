@@ -29,7 +29,7 @@ public class Tree : MonoBehaviour
 	public void OnMouseUp(){
 
 		bool res = false;
-		if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor
+		if(Input.touchCount == 0 || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor
 			|| Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
 		{
 			res =  !EventSystem.current.IsPointerOverGameObject() ;

@@ -10,9 +10,10 @@ public class WolfBody : Gem
 	
 	}
 
-	void Upate () {
+	void Update () {
 		if (Time.time >= endTime) {
-			Destroy (this);
+			lwc.gems.Remove(gameObject);
+			Destroy (gameObject);
 		}
 	}
 

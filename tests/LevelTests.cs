@@ -320,6 +320,11 @@ public class LevelTests : FailsOnLoggedException
         var luc = Play.Find<LevelUIController>();
         Assert.Equal("20/20", luc.txtMonsterLife.text);
         Assert.Equal("100", luc.txtMonsterSpeed.text);
+
+        // Two monsters that fall in one frame both leave the field in it.
+        lwc.monsters.ForEach(o => o.GetComponent<Monster>().Life = 0);
+        Play.Frames(1);
+        Assert.Empty(lwc.monsters);
     }
 
     /// <summary>
@@ -503,7 +508,7 @@ public class LevelTests : FailsOnLoggedException
                 user.Heros.Add(new UserHeroData { ID = id, Level = 1, IsBattle = true });
             });
             gem = Keep();
-            held = Hold(point, point + new Vector3(0.5f, 0));
+            held = Hold(point, point + new Vector3(0.5f, 0), point + new Vector3(0.5f, 0.5f));
             held.ForEach(m => m.Life = 1000);
             Play.Until(() => Time.time >= 15, 15);
         };
@@ -512,12 +517,14 @@ public class LevelTests : FailsOnLoggedException
         Release(Skill<Plague>(), point); // 5 a second, 20% slower
         Assert.All(held, m => Assert.Equal(995, m.Life));
         Assert.All(held, m => Assert.Equal(80, m.MoveSpeed));
-        Release(Skill<Snowstorm>(), point); // 30 magic damage, slowed to the floor: (int)((1 - 0.8f) * 100)
+        Release(Skill<Snowstorm>(), point); // 30 magic damage, slowed to the floor, 20% of 100
         Assert.All(held, m => Assert.Equal(965, m.Life));
-        Assert.All(held, m => Assert.Equal(19, m.MoveSpeed));
-        Release(Skill<LightChain>(), held[0]); // 60, then 20% less on the next within 1
-        Assert.Equal(905, held[0].Life);
-        Assert.Equal(917, held[1].Life);
+        Assert.All(held, m => Assert.Equal(20, m.MoveSpeed));
+        // A chain of two passes over a monster out of its reach to the next within 1.
+        held[0].transform.position = point + new Vector3(3, 0);
+        Skill<LightChain>().ability.Params[0] = 2;
+        Release(Skill<LightChain>(), held[1]); // 60, then 20% less
+        Assert.Equal(new[] { 965, 905, 917 }, held.Select(m => m.Life));
         Release(Skill<HeroBloodthirsty>(), gem); // +50% attack speed
         Assert.Equal(1.5, gem.AttackSpeed, 3);
         Release(Skill<SummonSecludedWolf>(), new Vector3(-1, 2));
@@ -526,6 +533,8 @@ public class LevelTests : FailsOnLoggedException
         Assert.Equal(2, lwc.gems.Count);
         Assert.Equal("Q1", wolf.Code);
         Assert.Equal(new Vector2(-1, 2), (Vector2)wolf.transform.position);
+        Run("sec", "2.1"); // the snowstorm ends: back to the plague's 20% slower
+        Assert.All(held, m => Assert.Equal(80, m.MoveSpeed));
 
         hero(3);
         Release(Skill<ComeDown>(), point); // 50 magic damage and a stun
@@ -750,6 +759,10 @@ public class LevelTests : FailsOnLoggedException
         lwc.userRecipeData.Add(GameData.getSingleData<RecipeData>(3));
         Assert.Equal(new[] { 1, 1, 1, 1, 1 }, combines(new[] { R1, S2, E2, R1, R1 }));
         Assert.Equal("T1", store[3].combines[0].CombineTarget);
+        // An ingredient listed twice takes two gems: another of this gem's code, or two others.
+        GameData.getSingleData<RecipeData>(3).CombineRecipes = new[] { "R1", "R1", "S2" };
+        Assert.Equal(new[] { 1, 1, 1, 0, 0 }, combines(new[] { R1, R1, S2, E2, E2 }));
+        Assert.Equal(new[] { 0, 0, 0, 0, 0 }, combines(new[] { R1, S2, E2, E2, E2 }));
     }
 
     [Fact]

@@ -168,6 +168,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int Abs(int value) => Math.Abs(value);
+        public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static int Max(int a, int b) => a > b ? a : b;

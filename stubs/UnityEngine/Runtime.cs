@@ -78,6 +78,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && mouseDown;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
+        public static int touchCount => 0;
         public static Touch GetTouch(int index) => new Touch { fingerId = index };
     }
 
