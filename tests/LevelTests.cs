@@ -7,8 +7,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The battle (scene Level): jobs 9-18 through the host's scene builder and command path, then the
-/// rules they rest on. A script that throws fails the test.
+/// The battle (scene Level) through the host's scene builder and command path, then the rules it
+/// rests on. A script that throws fails the test.
 /// </summary>
 public class LevelTests : FailsOnLoggedException
 {
@@ -142,7 +142,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job09_LevelStartsWithTheGuideThenReadyGoAndThePlacingPhase()
+    public void LevelStartsWithTheGuideThenReadyGoAndThePlacingPhase()
     {
         Play.Start("Level");
         lwc = Play.Find<LevelWorldController>();
@@ -181,7 +181,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job10_TapAFloorAndDropAGemUnlessItBlocksTheRoute()
+    public void TapAFloorAndDropAGemUnlessItBlocksTheRoute()
     {
         Open();
         Force(3, 2);
@@ -209,7 +209,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job11_KeepACombinedGemTheRestTurnToStoneAndStonesAndTreesClear()
+    public void KeepACombinedGemTheRestTurnToStoneAndStonesAndTreesClear()
     {
         Open();
         foreach (var category in new[] { 1, 2, 3, 1, 1 })
@@ -252,7 +252,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job12_AWaveWalksTheRouteCostsCastleLifeAndTheNextWaveFollows()
+    public void AWaveWalksTheRouteCostsCastleLifeAndTheNextWaveFollows()
     {
         Open();
         Keep();
@@ -280,7 +280,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job13_GemsShootMonstersInTheirEllipseByGroundAndAirRulesAndFocusOnATappedOne()
+    public void GemsShootMonstersInTheirEllipseByGroundAndAirRulesAndFocusOnATappedOne()
     {
         Open();
         var gem = Keep();
@@ -442,7 +442,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job14_HeroSkillsReleaseAtAPointOnAGemOnAMonsterOrAtOnceAfterCooling()
+    public void HeroSkillsReleaseAtAPointOnAGemOnAMonsterOrAtOnceAfterCooling()
     {
         Open();
         var gem = Keep();
@@ -552,7 +552,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job15_SuccessGivesTheRewardsAndLeadsToTheNextLevelOrPlayAgainOnTheLast()
+    public void SuccessGivesTheRewardsAndLeadsToTheNextLevelOrPlayAgainOnTheLast()
     {
         Open(1, user =>
         {
@@ -594,7 +594,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job16_TheFallenCastleRevivesWhileRevivesRemainThenTheLevelFails()
+    public void TheFallenCastleRevivesWhileRevivesRemainThenTheLevelFails()
     {
         // The last wave breaks the castle.
         Open(1, null, 3);
@@ -627,7 +627,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job17_PauseSpeedZoomPanelsEscapePlayAgainAndReturnToTheCastle()
+    public void PauseSpeedZoomPanelsEscapePlayAgainAndReturnToTheCastle()
     {
         Open();
         var luc = Play.Find<LevelUIController>();
@@ -698,7 +698,7 @@ public class LevelTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job18_AddLifeAddsTenCastleLife()
+    public void AddLifeAddsTenCastleLife()
     {
         Open();
         new AddLife().execute();

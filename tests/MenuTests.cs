@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-8: the castle menu, the Loading scene and level selection, through the host's builders.
+/// The castle menu, the Loading scene and level selection, through the host's builders.
 /// </summary>
 public class MenuTests : FailsOnLoggedException
 {
@@ -36,7 +36,7 @@ public class MenuTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job1_MenuOpensOnANewSaveInTheDeviceLanguageTakenOnce()
+    public void MenuOpensOnANewSaveInTheDeviceLanguageTakenOnce()
     {
         Play.Start("Main", user =>
         {
@@ -68,7 +68,7 @@ public class MenuTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job2_WorldsPageWithColourAndMusicAndTheSubPanelLeadsToSelectLevel()
+    public void WorldsPageWithColourAndMusicAndTheSubPanelLeadsToSelectLevel()
     {
         Play.Start("Main");
         var main = Main();
@@ -97,7 +97,7 @@ public class MenuTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job3_ChangingLanguageSavesItAndReloadsTextsWorldsAndTablesOnTheSameWorld()
+    public void ChangingLanguageSavesItAndReloadsTextsWorldsAndTablesOnTheSameWorld()
     {
         // Loading reads the level table before Main is open.
         Play.Start("Loading");
@@ -122,7 +122,7 @@ public class MenuTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job4_MenuPanelsOpenAndTheAndroidBackKeyClosesThemAndOpensSettings()
+    public void MenuPanelsOpenAndTheAndroidBackKeyClosesThemAndOpensSettings()
     {
         Play.Start("Main");
         var main = Main();
@@ -153,7 +153,7 @@ public class MenuTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job5_RankingsAskForANameWithoutDeviceIdElseShowTheServersRanking()
+    public void RankingsAskForANameWithoutDeviceIdElseShowTheServersRanking()
     {
         Play.Start("Main");
         var main = Main();
@@ -180,7 +180,7 @@ public class MenuTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job6_GoldAndGemsAreSavedAndShownAndNothingIsReportedWithoutDeviceId()
+    public void GoldAndGemsAreSavedAndShownAndNothingIsReportedWithoutDeviceId()
     {
         Play.Start("Main");
         GlobalManager.AddGold(50);
@@ -200,7 +200,7 @@ public class MenuTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job7_LoadingClimbsTo100TintedToTheSelectedLevelsWorldThenOpensTheTarget()
+    public void LoadingClimbsTo100TintedToTheSelectedLevelsWorldThenOpensTheTarget()
     {
         Play.Start("Main");
         GlobalManager.selectLevel = 3;
@@ -222,7 +222,7 @@ public class MenuTests : FailsOnLoggedException
     }
 
     [Fact]
-    public void Job8_SelectLevelMarksPassedOpenAndLockedLevelsAndLoadsAnOpenOne()
+    public void SelectLevelMarksPassedOpenAndLockedLevelsAndLoadsAnOpenOne()
     {
         // The table is read out of Sort order.
         Play.Start("SelectLevel", user =>

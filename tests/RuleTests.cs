@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: path search, buffs, damage, the data tables and the save.
+/// The rules the game rests on: path search, buffs, damage, the data tables and the save.
 /// </summary>
 public class RuleTests : FailsOnLoggedException
 {
