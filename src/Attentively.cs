@@ -18,12 +18,12 @@ public class Attentively : HeroAbility
 
 		Gem gem = target.GetComponent<Gem> ();
 
-		float value1 = Convert.ToSingle (Params [0]);
-		float value2 = Convert.ToSingle (Params [1]);
+		float rate = Convert.ToSingle (Params [0]);
+		float duration = Convert.ToSingle (Params [1]);
 
 		IncreaseAttackForceBuff buff = new IncreaseAttackForceBuff ();
-		buff.EndTime = Time.time + value2;
-		buff.value = value1;
+		buff.EndTime = Time.time + duration;
+		buff.value = rate;
 		buff.ExecuteCategory = ExecuteCategory.单次;
 		buff.Ability = this;
 

@@ -40,14 +40,14 @@ public class Bloodthirsty : Ability
         {
             // The integer Range excludes its upper bound, so the index is always valid.
             int index = UnityEngine.Random.Range(0, gems.Count);
-            Gem gem1 =gems[index].GetComponent<Gem>();
+            Gem targetGem =gems[index].GetComponent<Gem>();
             BloodthirstyBuff ib = new BloodthirstyBuff();
             ib.EndTime = Time.time + duration;
             ib.value = rate;
             ib.ExecuteCategory = ExecuteCategory.单次;
             ib.ParentUnit = gem;
             ib.Ability = this;
-            gem1.addBuff(ib);
+            targetGem.addBuff(ib);
         }
     }
 }

@@ -18,7 +18,7 @@ public class ComeDown : HeroAbility
 
 		int hurt = Convert.ToInt32 (Params [0]);
 
-		float value1 = Convert.ToSingle (Params [1]);
+		float swoonTime = Convert.ToSingle (Params [1]);
 
 		LevelWorldController lwc = Camera.main.GetComponent<LevelWorldController> ();
 
@@ -31,7 +31,7 @@ public class ComeDown : HeroAbility
 				monster.magicAttack(hurt,null);
 
 				SwoonBuff buff = new SwoonBuff();
-				buff.EndTime = Time.time + value1;
+				buff.EndTime = Time.time + swoonTime;
 				buff.ExecuteCategory = ExecuteCategory.单次;
 				buff.Ability = this;
 				monster.addBuff(buff);

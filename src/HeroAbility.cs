@@ -27,8 +27,8 @@ public class HeroAbility : Ability
 	/// </summary>
 	public static HeroAbility getSingle(int ID){
 		HeroAbilityData dataItem = GameData.getSingleData<HeroAbilityData>(ID);
-		AbilityCategoryData dataItem1 = GameData.getSingleData<AbilityCategoryData>(dataItem.AbilityCategoryID);
-		string libraryname = dataItem1.Library;
+		AbilityCategoryData categoryData = GameData.getSingleData<AbilityCategoryData>(dataItem.AbilityCategoryID);
+		string libraryname = categoryData.Library;
 		
 		System.Type type = System.Type.GetType(libraryname);
 		object plugin = System.Activator.CreateInstance(type);

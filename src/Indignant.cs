@@ -16,8 +16,8 @@ public class Indignant : HeroAbility
 	{
 		Vector3 target = (Vector3)targets [0];
 		
-		float value1 = Convert.ToSingle (Params [0]);
-		float value2 = Convert.ToSingle (Params [1]);
+		float rate = Convert.ToSingle (Params [0]);
+		float duration = Convert.ToSingle (Params [1]);
 		
 		LevelWorldController lwc = Camera.main.GetComponent<LevelWorldController> ();
 		
@@ -27,8 +27,8 @@ public class Indignant : HeroAbility
 			    <= this.ReleaseRange) {
 
 				IncreaseAttackSpeedBuff buff = new IncreaseAttackSpeedBuff();
-				buff.EndTime = Time.time + value2;
-				buff.value = value1;
+				buff.EndTime = Time.time + duration;
+				buff.value = rate;
 				buff.ExecuteCategory = ExecuteCategory.单次;
 				buff.Ability = this;
 

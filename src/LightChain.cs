@@ -17,18 +17,18 @@ public class LightChain : HeroAbility
 	{
 		GameObject target = (GameObject)targets [0];
 		
-		Monster monster1 = target.GetComponent<Monster> ();
+		Monster firstMonster = target.GetComponent<Monster> ();
 
-		int value1 = Convert.ToInt32 (Params [0]);
-		int value2 = Convert.ToInt32 (Params [1]);
+		int maxJumps = Convert.ToInt32 (Params [0]);
+		int hurt = Convert.ToInt32 (Params [1]);
 		
-		float value3 = Convert.ToSingle (Params [2]);
+		float decayRate = Convert.ToSingle (Params [2]);
 
 		int jumpRange = 1;
 
 
 		//首个目标造成全额伤害
-		monster1.Life -= value2;
+		firstMonster.Life -= hurt;
 
 		int jump = 1;
 
@@ -51,15 +51,15 @@ public class LightChain : HeroAbility
 
 				// With Params[1] at 100 and Params[2] at 0.2, later hits deal 80 and then 64. The
 				// int cast truncates.
-				value2 = (int)(value2 * (1f - value3));
+				hurt = (int)(hurt * (1f - decayRate));
 
-				monster.magicAttack(value2,null);
+				monster.magicAttack(hurt,null);
 
 				exceptPoint = m.transform.position;
 
 				jump ++;
 
-				if(jump >= value1){
+				if(jump >= maxJumps){
 					break;
 				}
 			}

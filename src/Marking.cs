@@ -10,8 +10,8 @@ public class Marking : HeroAbility
 	}
 	
 	/// <summary>
-	/// Params[0], read into value2, is the defence reduction. Params[1], read into value1, is the
-	/// duration in seconds.
+	/// Params[0], read into reduceDefense, is the defence reduction. Params[1], read into duration,
+	/// is the duration in seconds.
 	/// </summary>
 	public override void execute (params object[] targets)
 	{
@@ -19,15 +19,15 @@ public class Marking : HeroAbility
 		
 		Monster monster = target.GetComponent<Monster> ();
 		
-		int value2 = Convert.ToInt32 (Params [0]);
+		int reduceDefense = Convert.ToInt32 (Params [0]);
 		
-		float value1 = Convert.ToSingle (Params [1]);
+		float duration = Convert.ToSingle (Params [1]);
 		
 
 		//降低防御
 		ReduceDefenseBuff buff = new ReduceDefenseBuff ();
-		buff.EndTime = Time.time + value1;
-		buff.value = value2;
+		buff.EndTime = Time.time + duration;
+		buff.value = reduceDefense;
 		buff.ExecuteCategory = ExecuteCategory.单次;
 		buff.Ability = this;
 		

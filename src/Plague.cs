@@ -17,13 +17,13 @@ public class Plague : HeroAbility
 	{
 		Vector3 target = (Vector3)targets [0];
 		
-		int value1 = Convert.ToInt32 (Params [0]);
+		int hurt = Convert.ToInt32 (Params [0]);
 
-		float value4 = Convert.ToSingle (Params [1]);
+		float interval = Convert.ToSingle (Params [1]);
 
-		float value2 = Convert.ToSingle (Params [2]);
+		float reduceSpeedRate = Convert.ToSingle (Params [2]);
 
-		float value3 = Convert.ToSingle (Params [3]);
+		float duration = Convert.ToSingle (Params [3]);
 		
 		
 		LevelWorldController lwc = Camera.main.GetComponent<LevelWorldController> ();
@@ -36,11 +36,11 @@ public class Plague : HeroAbility
 			    <= this.ReleaseRange) {
 				
 				PoisonBuff buff = new PoisonBuff();
-				buff.EndTime = Time.time + value3;
-				buff.hurt = value1;
-				buff.reduceSpeedRate = value2;
+				buff.EndTime = Time.time + duration;
+				buff.hurt = hurt;
+				buff.reduceSpeedRate = reduceSpeedRate;
 				buff.ExecuteCategory = ExecuteCategory.周期;
-				buff.IntervalTime = value4;
+				buff.IntervalTime = interval;
 				buff.Ability = this;
 				
 				monster.addBuff(buff);

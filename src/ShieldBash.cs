@@ -16,17 +16,17 @@ public class ShieldBash : HeroAbility
 	{
 		GameObject target = (GameObject)targets [0];
 
-		int value2 = Convert.ToInt32 (Params [1]);
+		int hurt = Convert.ToInt32 (Params [1]);
 
 		Monster monster = target.GetComponent<Monster> ();
 
-		float value1 = Convert.ToSingle (Params [0]);
+		float swoonTime = Convert.ToSingle (Params [0]);
 
-		monster.physicsAttack (value2,null);
+		monster.physicsAttack (hurt,null);
 
 		//昏迷
 		SwoonBuff buff = new SwoonBuff ();
-		buff.EndTime = Time.time + value1;
+		buff.EndTime = Time.time + swoonTime;
 		buff.ExecuteCategory = ExecuteCategory.单次;
 		buff.Ability = this;
 		

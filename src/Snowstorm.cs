@@ -16,8 +16,8 @@ public class Snowstorm : HeroAbility
 	{
 		Vector3 target = (Vector3)targets [0];
 		int hurt = Convert.ToInt32 (Params [0]);
-		int value1 = Convert.ToInt32 (Params [1]);
-		int value2 = Convert.ToInt32 (Params [2]);
+		int decelerateRate = Convert.ToInt32 (Params [1]);
+		int duration = Convert.ToInt32 (Params [2]);
 
 		LevelWorldController lwc = Camera.main.GetComponent<LevelWorldController> ();
 
@@ -30,8 +30,8 @@ public class Snowstorm : HeroAbility
 				monster.magicAttack(hurt,null);
 
 				DecelerateBuff buff = new DecelerateBuff();
-				buff.EndTime = Time.time + value2;
-				buff.value = value1;
+				buff.EndTime = Time.time + duration;
+				buff.value = decelerateRate;
 				buff.ExecuteCategory = ExecuteCategory.单次;
 				buff.Ability = this;
 				monster.addBuff(buff);
