@@ -109,8 +109,7 @@ public class GameData
         string path = getSystemPath() + type.ToString() + ".json";
         string json = File.ReadAllText(path);
 
-        T data = JsonMapper.ToObject<T>(json);
-        return data;
+        return JsonMapper.ToObject<T>(json);
     }
 
     public static T getResourcesData<T>()

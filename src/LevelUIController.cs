@@ -301,7 +301,7 @@ public class LevelUIController : MonoBehaviourBase
 						// Abilities that have no entry at the hero's current level are skipped.
 						if(heroAbility != null)
 						{
-							var battleSkill = Instantiate(battleSkillPerfab,Vector3.zero,Quaternion.identity) as GameObject;
+							var battleSkill = Instantiate(battleSkillPerfab,Vector3.zero,Quaternion.identity);
 							Sprite tmpImg = Resources.Load<Sprite> ("Graphics/Skills/"+heroAbility.AbilityCategory.PicName);
 							// Passing false keeps the prefab's local layout instead of preserving
 							// its world position under the new parent.
@@ -368,7 +368,7 @@ public class LevelUIController : MonoBehaviourBase
 			// "Tips" tag, because it is looked up by that tag.
 			RemoveTips();
 
-			var item = Instantiate(tips,Vector3.zero,Quaternion.identity) as Text;
+			var item = Instantiate(tips,Vector3.zero,Quaternion.identity);
 			item.transform.SetParent(this.transform);
 			item.text = text;
 
@@ -467,7 +467,7 @@ public class LevelUIController : MonoBehaviourBase
 						var heroAbility = HeroAbility.getSingle(heroAbilityId, heroLevel);
 						if(heroAbility != null)
 						{
-							var battleSkill = Instantiate(battleSkillItemInfoPerfab,Vector3.zero,Quaternion.identity) as GameObject;
+							var battleSkill = Instantiate(battleSkillItemInfoPerfab,Vector3.zero,Quaternion.identity);
 							Sprite tmpImg = Resources.Load<Sprite> ("Graphics/Skills/"+heroAbility.AbilityCategory.PicName);
 							battleSkill.transform.SetParent( skillInfoContentPanel.transform,false);
 							var skill = battleSkill.GetComponent<BattleSkillItemInfoPanel>();

@@ -147,9 +147,7 @@ public class MapEditController : MonoBehaviour
             FloorEdit edit = currentSelectFloor.GetComponent<FloorEdit>();
             edit.operationUI.gameObject.SetActive(false);
 
-            SpriteRenderer temp = edit.GetComponent<SpriteRenderer>();
-
-            temp.color = Color.white;
+            edit.GetComponent<SpriteRenderer>().color = Color.white;
         }
     }
 }

@@ -85,7 +85,7 @@ public class MyHeroUIController : MonoBehaviour
         foreach (var hero in heros)
         {
             #region item
-            var cell = Instantiate(heroAvatarPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            var cell = Instantiate(heroAvatarPrefab, Vector3.zero, Quaternion.identity);
             var heroAvatar = cell.GetComponent<HeroAvatar>();
             heroAvatar.Avatar = Resources.Load<Sprite>("Graphics/UIAtlas/UIAtlas_24");
             heroAvatar.Id = hero.ID;
@@ -178,7 +178,7 @@ public class MyHeroUIController : MonoBehaviour
             if (ability == null) continue;
 
             #region item
-            var cell = Instantiate(skillItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            var cell = Instantiate(skillItemPrefab, Vector3.zero, Quaternion.identity);
             var skillItem = cell.GetComponent<MyHeroSkillItem>();
             skillItem.SkillIcon.sprite = Resources.Load<Sprite>("Graphics/Skills/" + ability.AbilityCategory.PicName);
             // Per-iteration copy so each skill toggle passes its own ability category to

@@ -29,7 +29,7 @@ public class SelectLevelUIController : MonoBehaviour
         {
             if (level == null) continue;
 
-            GameObject go = Instantiate(levelObj, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(levelObj, Vector3.zero, Quaternion.identity);
             go.transform.SetParent(levelsPanel,false);
 
             go.transform.FindChild("labTitle").GetComponent<Text>().text = level.Title;

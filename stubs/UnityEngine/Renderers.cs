@@ -111,8 +111,7 @@ namespace UnityEngine
         internal override void CopyFrom(Component original, Func<Object, Object> remap)
         {
             base.CopyFrom(original, remap);
-            var animator = (Animator)original;
-            speed = animator.speed;
+            speed = ((Animator)original).speed;
         }
     }
 

@@ -13,8 +13,7 @@ namespace UnityEngine.UI
         internal override void CopyFrom(Component original, Func<Object, Object> remap)
         {
             base.CopyFrom(original, remap);
-            var label = (Text)original;
-            text = label.text;
+            text = ((Text)original).text;
         }
     }
 
