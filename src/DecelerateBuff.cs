@@ -10,7 +10,7 @@ public class DecelerateBuff : Buff
     /// </summary>
     public float value;
 
-    private float maxMoveSpeed=0.8f;
+    private float maxReduceSpeedRate=0.8f;
 
     /// <summary>
     /// 实际降低的速度（下限截断之后），移除时加回
@@ -30,9 +30,9 @@ public class DecelerateBuff : Buff
         taken = unit.MoveSpeed;
         //增加减速比例
         unit.MoveSpeed -= (int)(value * unit.MoveSpeedBase);
-        if (unit.MoveSpeed < (1 - maxMoveSpeed) * unit.MoveSpeedBase)//不能让速度比基础速度的百分之二十低
+        if (unit.MoveSpeed < (1 - maxReduceSpeedRate) * unit.MoveSpeedBase)//不能让速度比基础速度的百分之二十低
         {
-            unit.MoveSpeed = Mathf.RoundToInt((1 - maxMoveSpeed) * unit.MoveSpeedBase);
+            unit.MoveSpeed = Mathf.RoundToInt((1 - maxReduceSpeedRate) * unit.MoveSpeedBase);
         }
         taken -= unit.MoveSpeed;
     }

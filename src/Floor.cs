@@ -55,8 +55,8 @@ public class Floor : MonoBehaviour
                 if (lwc.lines.All(a => a.Count > 0))
                 {
                     // Slightly smaller z puts the gem just in front of the tile.
-                    Vector3 vector3 = this.transform.position - new Vector3(0, 0, 0.0001f);
-                    GameObject gemGameObject = Instantiate(lwc.gemPerfabs, vector3, Quaternion.identity);
+                    Vector3 gemPosition = this.transform.position - new Vector3(0, 0, 0.0001f);
+                    GameObject gemGameObject = Instantiate(lwc.gemPerfabs, gemPosition, Quaternion.identity);
                     Gem gem = gemGameObject.GetComponent<Gem>();
                     gem.usedFloor = this;
                     GemIdentity gemIdentity = getRandomGem();
@@ -103,16 +103,16 @@ public class Floor : MonoBehaviour
     {
         UserData userData = GlobalManager.getUserData();
         List<int> categorys = userData.GemCategorys;
-        int randomGemSortIndex = UnityEngine.Random.Range(0, categorys.Count);
-        int categoryID = categorys[randomGemSortIndex];
+        int categoryIndex = UnityEngine.Random.Range(0, categorys.Count);
+        int categoryID = categorys[categoryIndex];
         List<QualityData> qualityDatas = GameData.getAllData<QualityData>();
 
         // Every five waves move to the next quality level: waves 1-5 map to level 1, 6-10 to level
         // 2. Past the table's end the last row is used.
-        QualityData NowQualityData = qualityDatas.FirstOrDefault(a => a.Level == ((lwc.Wave) - 1) / 5 + 1);
-        if (NowQualityData == null)
+        QualityData currentQualityData = qualityDatas.FirstOrDefault(a => a.Level == ((lwc.Wave) - 1) / 5 + 1);
+        if (currentQualityData == null)
         {
-            NowQualityData = qualityDatas.Last();
+            currentQualityData = qualityDatas.Last();
         }
 
 
@@ -122,7 +122,7 @@ public class Floor : MonoBehaviour
         int randomValue = Random.Range(1, 1001);
         double currentP = 0;
         int level = 0;
-        foreach (double p in NowQualityData.Probabilitys)
+        foreach (double p in currentQualityData.Probabilitys)
         {
             currentP += p * 1000;
             level++;
@@ -136,10 +136,8 @@ public class Floor : MonoBehaviour
         List<GemData> gemDatas = GameData.getAllData<GemData>();
         // Throws if no gem has this category and the rolled level.
         GemData gemData = gemDatas.First(a => a.Category == categoryID && a.Level == level);
-        string Code = gemData.Code;
-        int gemID = gemData.ID;
 
-        return new GemIdentity(){ ID = gemID, Code = Code };
+        return new GemIdentity(){ ID = gemData.ID, Code = gemData.Code };
     }
 
 

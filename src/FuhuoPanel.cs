@@ -25,14 +25,14 @@ public class FuhuoPanel : UIPanelBase
         lwc.CastleLife = lwc.castleLifeBase;
         Hide(false);
         lwc.enemiesSpawned = 0;
-        lwc.showMonterCount();
+        lwc.showMonsterCount();
         lwc.gameState = GameState.提示出怪;
     }
 
     /// <summary>
     /// Closes the panel for a new run.
     /// </summary>
-    public void resurredctionRefresh()
+    public void resurrectionRefresh()
     {
         Hide(false);
     }

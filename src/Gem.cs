@@ -155,19 +155,19 @@ public class Gem : Unit
 
     private void shoot(GameObject target)
     {
-        Vector3 startPations = gameObject.transform.position;
-        Vector3 endPations = target.transform.position;
+        Vector3 startPosition = gameObject.transform.position;
+        Vector3 endPosition = target.transform.position;
 
         // Bullet start and end take the prefab's z so bullets draw at one depth.
-        startPations.z = bulletPrefab.transform.position.z;
-        endPations.z = bulletPrefab.transform.position.z;
+        startPosition.z = bulletPrefab.transform.position.z;
+        endPosition.z = bulletPrefab.transform.position.z;
 
-        GameObject bulletObj = (GameObject)Instantiate(bulletPrefab);
-        bulletObj.transform.position = startPations;
+        GameObject bulletObj = Instantiate(bulletPrefab);
+        bulletObj.transform.position = startPosition;
         Bullet bullet = bulletObj.GetComponent<Bullet>();
         bullet.target = target.gameObject;
-        bullet.startPosition = startPations;
-        bullet.targetPosition = endPations;
+        bullet.startPosition = startPosition;
+        bullet.targetPosition = endPosition;
         bullet.AttackForce = this.AttackForce;
         bullet.parent = this;
 
@@ -404,7 +404,7 @@ public class Gem : Unit
                 // current scene's art.
                 Sprite stoneSprite = Resources.Load<Sprite>("Graphics/World/Map/Scene/" + lwc.sceneData.Sort + "/stone");
                 lwc.stonePerfabs.GetComponent<SpriteRenderer>().sprite = stoneSprite;
-                GameObject stoneGameObject = (GameObject)Instantiate(lwc.stonePerfabs, gameObject.transform.position - new Vector3(0, 0, 0.0001f), Quaternion.identity);
+                GameObject stoneGameObject = Instantiate(lwc.stonePerfabs, gameObject.transform.position - new Vector3(0, 0, 0.0001f), Quaternion.identity);
                 lwc.stones.Add(stoneGameObject);
                 Stone stone = stoneGameObject.GetComponent<Stone>();
 

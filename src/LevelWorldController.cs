@@ -82,7 +82,7 @@ public class LevelWorldController : MonoBehaviourBase {
         {
             castleLife = value;
             luc.labLifeValue.text = value + "/" + levelData.CastleLife;
-            luc.lifeBar.GetComponent<Image>().fillAmount = (float)value / (float)levelData.CastleLife;
+            luc.lifeBar.GetComponent<Image>().fillAmount = (float)value / levelData.CastleLife;
         }
     }
 
@@ -98,7 +98,7 @@ public class LevelWorldController : MonoBehaviourBase {
             luc.txtWave.text = GameData.getText("37") + ":" + value.ToString() + "/" + levelData.Waves.Count;
             // Quality steps up every five waves: waves 1 to 5 give 1, and waves 6 to 10 give 2.
             luc.showQualityValue((value - 1) / 5 + 1);
-            showMonterCount();
+            showMonsterCount();
         }
     }
 
@@ -124,7 +124,7 @@ public class LevelWorldController : MonoBehaviourBase {
         // findLines always assigns a new list to lines. This keeps startLines as the routes
         // computed before any stone was placed, and levelRefresh restores lines from it.
         startLines = lines;
-        rendeRoadSign();
+        renderRoadSign();
         stoneCount = oneStoneCount;
 
         // The shadow is scaled by 1.14 for every 10 rows or columns, so 10 by 15 gives 1.14 by
@@ -141,10 +141,10 @@ public class LevelWorldController : MonoBehaviourBase {
         initRecipeData();
         deviceID = userData.DeviceID;
         showMazeLength();
-        showMonterCount();
+        showMonsterCount();
     }
 
-    public void showMonterCount()
+    public void showMonsterCount()
     {
         // Wave is 1-based, so wave n reads Waves[n - 1].
         remainMonsterCount = levelData.Waves[Wave - 1].MonsterCount;
@@ -275,7 +275,7 @@ public class LevelWorldController : MonoBehaviourBase {
         }
     }
 
-    void rendeRoadSign()
+    void renderRoadSign()
     {
         SceneData sceneData = GameData.getSingleData<SceneData>(levelData.SceneID);
         var floorSprite = Resources.Load<Sprite>("Graphics/World/Map/Scene/" + sceneData.Sort + "/floor2");
@@ -310,7 +310,7 @@ public class LevelWorldController : MonoBehaviourBase {
     void Update()
     {
         gameUpdate();
-        monstrerUpdate();
+        monsterUpdate();
         releaseSkill();
         clickHideOperationUI();
     }
@@ -377,7 +377,7 @@ public class LevelWorldController : MonoBehaviourBase {
         cameraManager.NeedCameraMove = true;
     }
 
-    void monstrerUpdate()
+    void monsterUpdate()
     {
         for (int i = 0; i < monsters.Count; i++)
         {
@@ -496,11 +496,11 @@ public class LevelWorldController : MonoBehaviourBase {
                     }
                 }
 
-                var subline2 = Navigate.find(targetList[targetList.Count - 1], end, elements);
-                if (subline2 != null && subline2.Count > 0)
+                var lastSubline = Navigate.find(targetList[targetList.Count - 1], end, elements);
+                if (lastSubline != null && lastSubline.Count > 0)
                 {
-                    subline2.Remove(subline2[0]);
-                    subline2.ForEach(a => line.Add(a));
+                    lastSubline.Remove(lastSubline[0]);
+                    lastSubline.ForEach(a => line.Add(a));
                 }
                 else
                 {
@@ -541,8 +541,8 @@ public class LevelWorldController : MonoBehaviourBase {
                 ways = lines[enemiesSpawned % lines.Count];
                 // wave / 4 counts the flying waves already passed, so walking prefabs advance only
                 // on walking waves. Wave 5 gives 5 - 1 - 1 = 3, and wave 6 gives 4.
-                var monserKind = (wave - wave / 4 - 1) % monsterPerfabs.Length;
-                monster = monsterPerfabs[monserKind];
+                var monsterKind = (wave - wave / 4 - 1) % monsterPerfabs.Length;
+                monster = monsterPerfabs[monsterKind];
             }
             else
             {
@@ -554,19 +554,19 @@ public class LevelWorldController : MonoBehaviourBase {
                 {
                     // Flying prefabs advance once per flying wave: wave 4 gives 0 and wave 8 gives
                     // 1.
-                    var monserKind = (wave / 4 - 1) % flyMonsterPerfabs.Length;
-                    monster = flyMonsterPerfabs[monserKind];
+                    var monsterKind = (wave / 4 - 1) % flyMonsterPerfabs.Length;
+                    monster = flyMonsterPerfabs[monsterKind];
                 }
                 else
                 {
                     // Boss prefab index is wave / 20 - 1, clamped to 0. Waves 15 and 25 both give
                     // 0, wave 45 gives 1.
-                    var monserKind = (wave / 10 / 2 - 1) % flyMonsterPerfabs.Length;
-                    if (monserKind <= 0)
+                    var monsterKind = (wave / 10 / 2 - 1) % flyMonsterPerfabs.Length;
+                    if (monsterKind <= 0)
                     {
-                        monserKind = 0;
+                        monsterKind = 0;
                     }
-                    monster = flyMonsterPerfabs[monserKind];
+                    monster = flyMonsterPerfabs[monsterKind];
                 }
             }
             var newMonster = Instantiate(monster, new Vector3(ways[0].positionX, ways[0].positionY, -1.1f), Quaternion.identity);
@@ -780,7 +780,7 @@ public class LevelWorldController : MonoBehaviourBase {
         }
     }
 
-    public void getReword(int getGold, int getExp)
+    public void getReward(int getGold, int getExp)
     {
         var userData = GlobalManager.getUserData();
         userData.Gold += getGold;
@@ -917,9 +917,9 @@ public class LevelWorldController : MonoBehaviourBase {
         hideFloorOperationUI();
         // Routes go back to those computed before any stone, and the arrows are redrawn to match.
         lines = startLines;
-        rendeRoadSign();
+        renderRoadSign();
         showMazeLength();
-        luc.fuhuoPanel.GetComponent<FuhuoPanel>().resurredctionRefresh();
+        luc.fuhuoPanel.GetComponent<FuhuoPanel>().resurrectionRefresh();
 
         luc.lastTime = Time.time;
         luc.LastSecond = 2;
@@ -946,7 +946,7 @@ public class LevelWorldController : MonoBehaviourBase {
         if (currentSelectGem != null)
         {
             Gem gemController = currentSelectGem.GetComponent<Gem>();
-            keepHandel(currentSelectGem);
+            keepHandle(currentSelectGem);
             if (gemController.Level > 1)
             {
                 gemController.levelUpCategory = -1;
@@ -961,7 +961,7 @@ public class LevelWorldController : MonoBehaviourBase {
             Gem gemController = currentSelectGem.GetComponent<Gem>();
 
             gemController.levelUp(1);
-            keepHandel(currentSelectGem);
+            keepHandle(currentSelectGem);
             gemController.levelUpCategory = -1;
         }
     }
@@ -972,7 +972,7 @@ public class LevelWorldController : MonoBehaviourBase {
         {
             Gem gemController = currentSelectGem.GetComponent<Gem>();
             gemController.levelUp(2);
-            keepHandel(currentSelectGem);
+            keepHandle(currentSelectGem);
             gemController.levelUpCategory = -1;
         }
     }
@@ -987,7 +987,7 @@ public class LevelWorldController : MonoBehaviourBase {
             if (gameState == GameState.保留)
             {
                 gemController.combine();
-                keepHandel(currentSelectGem);
+                keepHandle(currentSelectGem);
             }
             else
             {
@@ -1006,7 +1006,7 @@ public class LevelWorldController : MonoBehaviourBase {
     /// which marks that cell as Stone for path finding. All store floors return to white, the store
     /// is emptied, and the next wave is started through 提示出怪.
     /// </summary>
-    public void keepHandel(GameObject gameObject)
+    public void keepHandle(GameObject gameObject)
     {
         var gemController = gameObject.GetComponent<Gem>();
         gems.Add(gameObject);
@@ -1016,8 +1016,8 @@ public class LevelWorldController : MonoBehaviourBase {
 
         foreach (GameObject gem in gemStore)
         {
-            Gem gemController2 = gem.GetComponent<Gem>();
-            if (gemController2 != gemController)
+            Gem storeGemController = gem.GetComponent<Gem>();
+            if (storeGemController != gemController)
             {
                 Sprite stoneSprite = Resources.Load<Sprite>("Graphics/World/Map/Scene/" + sceneData.Sort + "/stone");
                 stonePerfabs.GetComponent<SpriteRenderer>().sprite = stoneSprite;
@@ -1025,11 +1025,11 @@ public class LevelWorldController : MonoBehaviourBase {
                 var stone = Instantiate(stonePerfabs, gem.transform.position - new Vector3(0, 0, 0.0001f), Quaternion.identity);
                 stones.Add(stone);
                 Stone stoneController = stone.GetComponent<Stone>();
-                stoneController.usedFloor = gemController2.usedFloor;
-                gemController2.usedFloor.element.elementCategory = ElementCategory.Stone;
+                stoneController.usedFloor = storeGemController.usedFloor;
+                storeGemController.usedFloor.element.elementCategory = ElementCategory.Stone;
                 Destroy(gem);
             }
-            SpriteRenderer spriteRenderer = gemController2.usedFloor.GetComponent<SpriteRenderer>();
+            SpriteRenderer spriteRenderer = storeGemController.usedFloor.GetComponent<SpriteRenderer>();
             spriteRenderer.color = Color.white;
         }
         gemStore.Clear();

@@ -157,15 +157,15 @@ public class MainUIController : MonoBehaviourBase
         
         // First throws if no castle row matches the user's level.
         var castle = castleDataList.First(a => a.Level == currentLevel);
-        int totalDamage = castle.Experience;
-        int damage = user.Experience;
-        labDetailValue.text = damage.ToString() + "/" + totalDamage;
+        int totalExperience = castle.Experience;
+        int experience = user.Experience;
+        labDetailValue.text = experience.ToString() + "/" + totalExperience;
         
         labLevelValue.text = currentLevel.ToString();
 
         // For example, 150 experience out of 600 fills a quarter of the bar; a castle Experience
         // of 0 would divide by zero.
-        filledImage.GetComponent<Image>().fillAmount = ((float) damage) / ((float)totalDamage);
+        filledImage.GetComponent<Image>().fillAmount = (float)experience / totalExperience;
         
         labGoldValue.text =  user.Gold.ToString();
         
@@ -300,8 +300,8 @@ public class MainUIController : MonoBehaviourBase
         playBackGroundMusic(clips[currentSceneIndex - 1]);
         scenes[currentSceneIndex - 1].SetActive(true);
         ScenePanel panel = scenes[currentSceneIndex - 1].GetComponent<ScenePanel>();
-        int[] backgrounColor = GameData.getSingleData<SceneData>(panel.sceneID).BackgroundColor;
-        gameObject.GetComponent<Image>().color = new Color(backgrounColor[0] / 256.0f, backgrounColor[1] / 256.0f, backgrounColor[2] / 256.0f);
+        int[] backgroundColor = GameData.getSingleData<SceneData>(panel.sceneID).BackgroundColor;
+        gameObject.GetComponent<Image>().color = new Color(backgroundColor[0] / 256.0f, backgroundColor[1] / 256.0f, backgroundColor[2] / 256.0f);
         
         // Collapses a panel's opened sub-panel so the world always reappears with its start
         // button.
@@ -489,8 +489,8 @@ public class MainUIController : MonoBehaviourBase
         }
 
         // The current world's row is read with no emptiness check, so this needs that SceneData row.
-        int[] backgrounColor = GameData.getSingleData<SceneData>(datas[currentSceneIndex - 1].ID).BackgroundColor;
-        gameObject.GetComponent<Image>().color = new Color(backgrounColor[0] / 256.0f, backgrounColor[1] / 256.0f, backgrounColor[2] / 256.0f);
+        int[] backgroundColor = GameData.getSingleData<SceneData>(datas[currentSceneIndex - 1].ID).BackgroundColor;
+        gameObject.GetComponent<Image>().color = new Color(backgroundColor[0] / 256.0f, backgroundColor[1] / 256.0f, backgroundColor[2] / 256.0f);
         
     }
 

@@ -101,10 +101,10 @@ public class Monster : Unit
 		Vector3 nextPosition= new Vector3 (waypoints [currentWaypoint+1].positionX, waypoints [currentWaypoint+1].positionY, -4.0f);
 
 
-		Vector3 newStartPosition = nextPosition - position;
+		Vector3 direction = nextPosition - position;
 		
-		float x = newStartPosition.x;
-		float y = newStartPosition.y;
+		float x = direction.x;
+		float y = direction.y;
 		float rotateAngle = Mathf.Atan2 (y, x) *180 / 3.14159265F- 90 ;
 		this.transform.rotation = Quaternion.AngleAxis(rotateAngle, Vector3.forward);
 	}

@@ -14,7 +14,7 @@ public class PoisonBuff:Buff
     /// </summary>
     public float reduceSpeedRate;
 
-    private float maxMoveSpeed = 0.8f;
+    private float maxReduceSpeedRate = 0.8f;
 
     /// <summary>
     /// 实际降低的速度（下限截断之后），移除时加回
@@ -38,9 +38,9 @@ public class PoisonBuff:Buff
         taken = unit.MoveSpeed;
         unit.MoveSpeed -= (int)(unit.MoveSpeedBase * reduceSpeedRate);
         // With base 10 and a rate of 0.9, speed would drop to 1; the clamp holds it at 2.
-        if (unit.MoveSpeed < (1 - maxMoveSpeed) * unit.MoveSpeedBase)//不能让速度比基础速度的百分之二十低
+        if (unit.MoveSpeed < (1 - maxReduceSpeedRate) * unit.MoveSpeedBase)//不能让速度比基础速度的百分之二十低
         {
-            unit.MoveSpeed = Mathf.RoundToInt((1 - maxMoveSpeed) * unit.MoveSpeedBase);
+            unit.MoveSpeed = Mathf.RoundToInt((1 - maxReduceSpeedRate) * unit.MoveSpeedBase);
         }
         taken -= unit.MoveSpeed;
     }

@@ -18,7 +18,7 @@ public class SuccessPanel : UIPanelBase
 
     /// <summary>
     /// Raises PassLevel to the level's Sort, gives the battle hero its experience, then the gold and
-    /// castle experience through getReword, which saves and reports.
+    /// castle experience through getReward, which saves and reports.
     /// </summary>
     public void levelSuccess()
     {
@@ -30,7 +30,7 @@ public class SuccessPanel : UIPanelBase
             userData.PassLevel = levelData.Sort;
         }
         lwc.addHeroExperience(userData, levelData.HeroExperience);
-        lwc.getReword(levelData.Gold, levelData.Experience);
+        lwc.getReward(levelData.Gold, levelData.Experience);
 
         txtGold.text = string.Format(GameData.getText("76"), levelData.Gold);
         txtExperience.text = string.Format(GameData.getText("77"), levelData.Experience);

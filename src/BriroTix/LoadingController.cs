@@ -16,7 +16,7 @@ namespace BriroTix
         /// Displayed percent, 0 to 100; it climbs by at most one per frame toward the real
         /// progress.
         /// </summary>
-        private uint _nowprocess;             // 总进度
+        private uint _nowProgress;             // 总进度
         public Image progressBar;               // 进度条   
 
         public Text txtProcess;                  // 百分比
@@ -25,7 +25,7 @@ namespace BriroTix
         
         private void Start()
         {
-            _nowprocess = 0;
+            _nowProgress = 0;
 
             // 开启异步
             StartCoroutine(loadScene());
@@ -36,7 +36,7 @@ namespace BriroTix
 
             SceneData sceneData = GameData.getSingleData<SceneData>(levelData.SceneID);
             
-            int[] backgrounColor = sceneData.BackgroundColor;
+            int[] backgroundColor = sceneData.BackgroundColor;
             
             Sprite sprite = Resources.Load<Sprite>("Graphics/World/Map/Scene/"+sceneData.Sort+"/stone");
             
@@ -44,7 +44,7 @@ namespace BriroTix
             
             // Each channel is divided by 256, so a stored 255 gives about 0.996 rather than full
             // 1.0.
-            Camera.main.backgroundColor = new Color(backgrounColor[0] / 256.0f, backgrounColor[1] / 256.0f, backgrounColor[2] / 256.0f);
+            Camera.main.backgroundColor = new Color(backgroundColor[0] / 256.0f, backgroundColor[1] / 256.0f, backgroundColor[2] / 256.0f);
         }
 
         IEnumerator loadScene()
@@ -72,17 +72,17 @@ namespace BriroTix
 			// 计算进度条
 			var progress = async.progress < 0.9f ? (uint)(async.progress * 100) : 100;
 			// 检查这一帧的累计百分比
-			if (_nowprocess < progress)
+			if (_nowProgress < progress)
 			{
 				// 如果实际加载进度还没有走完，每次加1%
 				// 看起来比较平滑
-				_nowprocess++;
+				_nowProgress++;
 			}
 			// 显示进度信息
-			txtProcess.text = _nowprocess.ToString() + "%";
+			txtProcess.text = _nowProgress.ToString() + "%";
 			// 当这一帧的进度条等于100的时候
 			// 跳转到指定的场景
-			if (_nowprocess == 100)
+			if (_nowProgress == 100)
 			{
 				// 设置为true，让异步加载跳转到指定的场景
 				async.allowSceneActivation = true;
